@@ -46,7 +46,8 @@ public enum EnemyType
 public enum FaceDirection
 {
 	RIGHT_TO_LEFT,
-	LEFT_TO_RIGHT
+	LEFT_TO_RIGHT,
+	LEFT
 };
 
 public enum WeaponType

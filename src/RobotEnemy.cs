@@ -25,7 +25,7 @@ public class RobotEnemy : BaseEnemy
 
 		this.chainAnimator = Utilizer.FindChildByName(this.MyTransform, "Chain").GetComponent<tk2dSpriteAnimator>();
 		this.electric = Utilizer.FindChildByName(this.MyTransform, "Electric").gameObject;
-		this.shootLaserEffect = this.MyPrefabManager.GetCommonPrefabPath("ShootLaserEffect") as GameObject;
+		this.shootLaserEffect = MyPrefabManager.GetCommonPrefabPath("ShootLaserEffect") as GameObject;
 
         this.CurrentEnemyType = EnemyType.ROBOT_ENEMY;
 		this.CurrentActionType = ActionType.RUN_FORWARD;

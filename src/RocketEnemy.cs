@@ -215,7 +215,7 @@ public class RocketEnemy : BaseEnemy
 	{
 		if (this.CurrentWeapon == null) {
 			Transform weapon = Utilizer.FindChildByName(this.MyTransform, "Weapon");
-			var temp = Instantiate(this.MyPrefabManager.GetObjectPrefabPath("Weapon/Rocket")) as GameObject;
+			var temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Rocket")) as GameObject;
 			this.CurrentWeapon = temp.GetComponent<WeaponBase>();
 			temp.transform.parent = weapon;
 			temp.transform.localPosition = Vector3.zero;

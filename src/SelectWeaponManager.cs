@@ -113,8 +113,8 @@ public class SelectWeaponManager : MonoBehaviour {
     }
 
     public void WeaponSelect(WeaponType weaponType) {
-        // The Gun is fixed in the first slot and cannot be toggled.
-        if (weaponType == WeaponType.Gun) return;
+        // The pistol is fixed in the first slot and cannot be toggled.
+        if (weaponType == WeaponType.PISTOL) return;
         listWeaponSelected = new int[5];
         // The new array is replaced at once, so edits below act on the array the profile returns
         // before it is stored back.

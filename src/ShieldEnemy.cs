@@ -270,7 +270,7 @@ public class ShieldEnemy : BaseEnemy
 	{
 		if (this.shield == null) {
 			Transform weapon = Utilizer.FindChildByName(this.MyTransform, "Weapon");
-			var temp = Instantiate(this.MyPrefabManager.GetObjectPrefabPath("Weapon/SHIELD")) as GameObject;
+			var temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/SHIELD")) as GameObject;
 			this.shield = temp.GetComponent<WeaponBase>();
 			temp.transform.parent = weapon;
 			temp.transform.localPosition = Vector3.zero;
@@ -343,28 +343,28 @@ public class ShieldEnemy : BaseEnemy
 		int rand = Random.Range(0, 3);
 		switch (rand) {
 			case 0:
-				temp = Instantiate(this.MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
+				temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
 				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
 				temp.transform.parent = weapon;
 				temp.transform.localPosition = Vector2.zero;
 				this.CurrentWeapon.Init(this, WeaponType.PISTOL);
 				break;
 			case 1:
-                temp = Instantiate(this.MyPrefabManager.GetObjectPrefabPath("Weapon/MachineGun")) as GameObject;
+                temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/MachineGun")) as GameObject;
 				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
 				temp.transform.parent = weapon;
 				temp.transform.localPosition = Vector2.zero;
 				this.CurrentWeapon.Init(this, WeaponType.MACHINEGUN);
 				break;
 			case 2:
-				temp = Instantiate(this.MyPrefabManager.GetObjectPrefabPath("Weapon/ShotGun")) as GameObject;
+				temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/ShotGun")) as GameObject;
 				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
 				temp.transform.parent = weapon;
 				temp.transform.localPosition = Vector2.zero;
 				this.CurrentWeapon.Init(this, WeaponType.SHOTGUN);
 				break;
 			default:
-				temp = Instantiate(this.MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
+				temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
 				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
 				temp.transform.parent = weapon;
 				temp.transform.localPosition = Vector2.zero;

@@ -1,25 +1,6 @@
 using UnityEngine;
 using System.Globalization;
 /// <summary>
-/// The numeric values are used as indexes into the profile's unlock list. The lower-cased names
-/// build sprite names, so renaming a member breaks its image.
-/// </summary>
-public enum WeaponType
-{ 
-    PISTOL = 0,
-    MACHINEGUN = 1,
-    SHOTGUN = 2,
-	GRENADE = 3,
-	BOW = 4,
-    ROCKET = 5,
-    KNIFE = 6,
-    SNIPER = 7,
-    CHAINSAW = 8,
-    SHURIKEN = 9,
-    RAY_GUN = 10,
-    WEAPON_MAX,
-}
-/// <summary>
 /// One weapon card: fills its stats from the level data and points its upgrade and purchase buttons
 /// at itself.
 /// </summary>

@@ -1,0 +1,13 @@
+// Stand-in for NGUI (TweenScale): scales the object's transform (local scale).
+using UnityEngine;
+
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		transform.localScale = new Vector3(Lerp(from.x, to.x, factor), Lerp(from.y, to.y, factor), Lerp(from.z, to.z, factor));
+	}
+}
