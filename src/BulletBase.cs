@@ -11,7 +11,7 @@ public class BulletBase : MonoBehaviour
 {
     /// <summary>
     /// World units a second for each point of the weapon's Speed: a pistol's 5 flies 100 units a
-    /// second, five times the player's run.
+    /// second, about five times the player's run.
     /// </summary>
     private const float SPEED_UNIT = 20f;
 

@@ -191,11 +191,16 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             List<T> found = new List<T>();
-            foreach (GameObject go in Engine.objects)
+            List<GameObject> objects = Engine.objects;
+            for (int i = 0; i < objects.Count; i++)
             {
+                GameObject go = objects[i];
                 if (!go.activeInHierarchy) continue;
-                foreach (Component c in go.components)
-                    if (c is T) found.Add((T)(Object)c);
+                for (int j = 0; j < go.components.Count; j++)
+                {
+                    T c = go.components[j] as T;
+                    if ((object)c != null) found.Add(c);
+                }
             }
             return found.ToArray();
         }

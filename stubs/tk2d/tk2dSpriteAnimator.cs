@@ -19,9 +19,9 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public const float ClipLength = 0.3f;
 
 	// Clips the scripts hold as a pose: none of them is waited for through AnimationCompleted or
-	// IsPlaying, and "ReloadWarning" stays until the player acts.
+	// IsPlaying. "ReloadWarning" ends, as the player's IDLE state waits for it to finish.
 	static readonly HashSet<string> sLoopingClips = new HashSet<string> {
-		"Idle", "Run", "RunBack", "Rush", "AvoidUp", "AvoidDown", "Move", "ReloadWarning"
+		"Idle", "Run", "RunBack", "Rush", "AvoidUp", "AvoidDown", "Move"
 	};
 
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
