@@ -457,7 +457,10 @@ public static class GameSetup
 		setting.mSoundMusic = Slider("SliderMusic", panel, panel, "ChangeVolumeMusic");
 		ColorToggles(panel, setting.ChangeColor);
 		Label("lbResetTitle", Button("BtnReset", panel, go, "ResetSettings"));
-		Label("lbCancel", Button("BtnSettingCancel", panel, panel, "ResetColor", () => panel.SetActive(false)));
+		// Hidden after ResetColor has reached the panel: a hidden panel gets no message.
+		GameObject cancel = Button("BtnSettingCancel", panel, panel, "ResetColor");
+		cancel.AddComponent<Hook>().onClick = () => panel.SetActive(false);
+		Label("lbCancel", cancel);
 		Label("lbOk", Button("BtnSettingOk", panel, panel, "SaveSettingGame"));
 		Wire(setting);
 		MenuScreen menu = go.AddComponent<MenuScreen>();

@@ -47,7 +47,7 @@ public class SettingDialog : MonoBehaviour
             for(int i = 0; i < UIToggle.list.size;i ++)
             {
                 index = int.Parse(UIToggle.list[i].gameObject.name);
-                if(index < UIToggle.list.size)
+                if(index <= UIToggle.list.size)
                 {
                     if(this.HexToColor(ColorFilterDataTemp.COLOR_FILTER[index-1]).Equals(mColor))
                     {

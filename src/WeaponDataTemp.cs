@@ -106,15 +106,14 @@ public static class WeaponDataTemp
         // Boxed floats can't be unboxed as double, so the value is sent through a string first.
         weaponData[4] = double.Parse(weaponData[4].ToString());
         // Slot 4 drops 2.5% of its base per level and is cut, not rounded, to one decimal: 10 at
-        // level 5 gives 9.0. The "." check depends on the current culture using a dot as the
-        // decimal mark.
-        string str1 = ((double)weaponData[4] - (level - 1) * (double)weaponData[4] / 40).ToString();
+        // level 5 gives 9.0.
+        string str1 = ((double)weaponData[4] - (level - 1) * (double)weaponData[4] / 40).ToString(System.Globalization.CultureInfo.InvariantCulture);
         if(str1.IndexOf(".") > 0 && str1.Length > (str1.IndexOf(".") + 2))
         {
             str1 = str1.Remove(str1.IndexOf(".") + 2);
         }
 
-        double speed = double.Parse(str1);
+        double speed = double.Parse(str1, System.Globalization.CultureInfo.InvariantCulture);
         // At LevelMax 30 the speed reaches 27.5% of its base, so this floor at 0 only matters if
         // the rate changes.
         if(speed < 0)
@@ -124,12 +123,12 @@ public static class WeaponDataTemp
 
         weaponData[5] = double.Parse(weaponData[5].ToString());
         // Range drops 1.5% of its base per level: 3 at level 11 gives 2.55, cut to 2.5.
-        string str2 = ((double)weaponData[5] - (level - 1) * (double)weaponData[5] / 200 * 3).ToString();
+        string str2 = ((double)weaponData[5] - (level - 1) * (double)weaponData[5] / 200 * 3).ToString(System.Globalization.CultureInfo.InvariantCulture);
         if (str2.IndexOf(".") > 0 && str2.Length > (str2.IndexOf(".") + 2))
         {
             str2 = str2.Remove(str2.IndexOf(".") + 2);
         }
-        double range = double.Parse(str2);
+        double range = double.Parse(str2, System.Globalization.CultureInfo.InvariantCulture);
         if (range < 0)
         {
             range = 0;

@@ -56,16 +56,6 @@ public abstract class GameTest : IDisposable
 		Host.Frames(60);
 	}
 
-	/// <summary>
-	/// From the title into a run: the menu's start, then frames until the player has reached the start line.
-	/// </summary>
-	protected void StartRun(int frames = 120)
-	{
-		OpenMenu();
-		Assert.True(Host.Click("StartGame"));
-		Host.Frames(frames);
-	}
-
 	public void Dispose()
 	{
 		Console.SetError(oldError);

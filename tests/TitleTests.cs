@@ -1,0 +1,166 @@
+// The title screen (jobs 1 to 3) and the rules it rests on: the Escape routing by screen type and
+// Util.HexToColor with the saved colour.
+using System;
+using System.IO;
+using System.Linq;
+using DarkTonic.MasterAudio;
+using UnityEngine;
+using Xunit;
+
+public class TitleTests : GameTest
+{
+	static Color Filter(int toggle)
+	{
+		return Util.HexToColor(ColorFilterDataTemp.COLOR_FILTER[toggle - 1]);
+	}
+
+	static Color TitleBackground()
+	{
+		return Host.Find("Background").GetComponent<UI2DSprite>().color;
+	}
+
+	/// <summary>
+	/// Runs the action and returns what the scripts and the stand-ins printed meanwhile.
+	/// </summary>
+	protected static string Output(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return output.ToString();
+	}
+
+	[Fact]
+	public void TitleAppliesSavedSettingsLoadsGameSceneAndStarts()
+	{
+		SaveManager.MySettings.ColorFilter = Filter(4);
+		SaveManager.MySettings.VolumeEffect = 0.25f;
+		SaveManager.MySettings.VolumeMusic = 0.5f;
+		Host.Start();
+		Assert.Equal(Filter(4), TitleBackground());
+		Assert.Equal(0.25f, MasterAudio.GrabBusByName("Shot").volume);
+		Assert.Equal(0.5f, MasterAudio.PlaylistMasterVolume);
+		// The first frame shows "<loading> N%" with the progress so far; start waits for 90 %.
+		Assert.Equal(LocalizationManager.Instance.TextInGame.loading + " 0%", Host.Find("lbInfo").GetComponent<UILabel>().text);
+		Assert.Null(Host.Find("BtnStart"));
+
+		Host.Frames(1);
+		Assert.Null(Host.Find("lbInfo"));
+		string output = Output(() => { Host.Click("BtnStart"); Host.Frames(20); });
+		Assert.Contains("[audio] play start_game", output);
+		// GameScene is activated only after the 0.5 s wait for the sound, with the title music stopped.
+		Assert.DoesNotContain("playlist Playlist1 stop", output);
+		Assert.Null(Host.Find("MenuScreen"));
+		output = Output(() => Host.Frames(20));
+		// The title's music stops, then the menu stops its own.
+		Assert.Equal(2, output.Split("[audio] playlist Playlist1 stop").Length - 1);
+		Assert.NotNull(Host.Find("MenuScreen"));
+		Assert.Null(Host.Find("TopSceneManager"));
+	}
+
+	[Fact]
+	public void TitleWaitsTenSecondsForScoresWhenSignInFails()
+	{
+		// Facebook is on from an earlier sign-in, but there is no user now: no scores arrive.
+		SaveManager.MyProfile.AllowLogUseFB = true;
+		// Start waits for scores or for 10 s (600 frames) of the score request.
+		Host.Start();
+		Host.Frames(590);
+		Assert.Null(Host.Find("BtnStart"));
+		Host.Frames(20);
+		Assert.NotNull(Host.Find("BtnStart"));
+	}
+
+	[Fact]
+	public void TitleSettingsPreviewOnlySaveStoresAndResetClears()
+	{
+		Host.Start();
+		Host.Frames(1);
+		Host.Click("BtnSetting");
+		Host.Click("4");
+		Assert.Equal(Filter(4), TitleBackground());
+		Assert.Contains("[audio] play pistol_shot vol 0.30", Output(() => Host.SetSlider("SliderEffect", 0.3f)));
+		Host.SetSlider("SliderMusic", 0.6f);
+		Assert.Equal(0.6f, MasterAudio.PlaylistMasterVolume);
+		// Cancel drops the colour preview; nothing was saved.
+		Host.Click("BtnSettingCancel");
+		Assert.Equal(Color.white, TitleBackground());
+		Assert.Equal(Color.white, SaveManager.MySettings.ColorFilter);
+		Assert.Equal(1f, SaveManager.MySettings.VolumeEffect);
+		Assert.Equal(1f, SaveManager.MySettings.VolumeMusic);
+
+		Host.Click("BtnSetting");
+		Assert.Equal(1f, Host.Find("SliderMusic").GetComponent<UISlider>().value);
+		Host.Click("6");
+		Host.SetSlider("SliderEffect", 0.3f);
+		Host.SetSlider("SliderMusic", 0.6f);
+		Host.Click("BtnSettingOk");
+		Assert.Equal(Filter(6), SaveManager.MySettings.ColorFilter);
+		Assert.Equal(0.3f, SaveManager.MySettings.VolumeEffect);
+		Assert.Equal(0.6f, SaveManager.MySettings.VolumeMusic);
+
+		// Reset deletes every key, the profile's too, and shows the default volumes.
+		SaveManager.MyProfile.Money = 500;
+		Host.Click("BtnSetting");
+		Host.Click("BtnReset");
+		Assert.Equal(0, SaveManager.MyProfile.Money);
+		Assert.Equal(1f, SaveManager.MySettings.VolumeEffect);
+		Assert.Equal(1f, Host.Find("SliderEffect").GetComponent<UISlider>().value);
+		Assert.Equal(1f, MasterAudio.PlaylistMasterVolume);
+	}
+
+	[Fact]
+	public void EscapeOnTitleShowsLocalisedExitDialogAndQuitEnds()
+	{
+		Host.Start();
+		Host.Press(KeyCode.Escape);
+		TextGame text = LocalizationManager.Instance.TextInGame;
+		Assert.Equal(new[] { text.quit_title_uc, text.do_you_quit, text.cancel_uc, text.ok },
+			new[] { "lbExitTitle", "lbDoYouExit", "lbCancel", "lbQuit" }.Select(n => Host.Find(n).GetComponent<UILabel>().text));
+		Host.Click("BtnExitCancel");
+		Assert.Null(Host.Find("ExitDialog"));
+		Assert.False(Engine.QuitRequested);
+
+		Host.Press(KeyCode.Escape);
+		Host.Click("BtnExitQuit");
+		Assert.True(Engine.QuitRequested);
+	}
+
+	/// <summary>
+	/// UIManager.Update: in a run Escape pauses; on every other screen type, the default too, it
+	/// opens the exit dialog.
+	/// </summary>
+	[Theory]
+	[InlineData(ScreenType.CUT_SCREEN, false)]
+	[InlineData(ScreenType.TITLE_SCREEN, false)]
+	[InlineData(ScreenType.RANKING_SCREEN, false)]
+	[InlineData(ScreenType.PLAYGAME_SCREEN, true)]
+	[InlineData((ScreenType)4, false)]
+	public void EscapeInGameSceneRoutesByScreenType(ScreenType screen, bool pauses)
+	{
+		OpenMenu();
+		Util.CurrentScreenType = screen;
+		Host.Press(KeyCode.Escape);
+		Assert.Equal(pauses, Host.Find("PanelPause") != null);
+		Assert.Equal(!pauses, Host.Find("ExitDialog") != null);
+	}
+
+	/// <summary>
+	/// "#RRGGBB", any case, each pair a byte of an opaque colour; the saved filter, kept as hex,
+	/// reads back equal, as the settings' toggles compare it.
+	/// </summary>
+	[Theory]
+	[InlineData("#ffffff", 255, 255, 255)]
+	[InlineData("#FF8000", 255, 128, 0)]
+	[InlineData("#BFE5FF", 191, 229, 255)]
+	[InlineData("#0a0B01", 10, 11, 1)]
+	public void HexToColorReadsBytesAndSavedColourReadsBackEqual(string hex, byte r, byte g, byte b)
+	{
+		Color color = Util.HexToColor(hex);
+		Assert.Equal((Color)new Color32(r, g, b, 255), color);
+		SaveManager.MySettings.ColorFilter = color;
+		Assert.Equal(color, SaveManager.MySettings.ColorFilter);
+	}
+}
