@@ -80,11 +80,28 @@ public class BulletBase : MonoBehaviour
         if (position != mLastPosition)
         {
             Vector3 move = position - mLastPosition;
-            RaycastHit[] hits = Physics.RaycastAll(mLastPosition, move.normalized, move.magnitude);
+            Vector3 start = mLastPosition;
+            RaycastHit[] hits = Physics.RaycastAll(start, move.normalized, move.magnitude);
             mLastPosition = position;
             float distance = float.MaxValue;
             CharacterEntity stopper = null;
             Vector3 point = position;
+            // A target that moved over the shot since the last frame is not met by the ray, which
+            // starts inside it; it is hit where the shot was.
+            foreach (Collider inside in Physics.OverlapSphere(start, 0f))
+            {
+                CharacterEntity character = inside.GetComponent<CharacterEntity>();
+                if (IsTarget(character) && mPenetration && radius == 0)
+                {
+                    Hit(character, start);
+                }
+                else if (IsTarget(character))
+                {
+                    distance = 0;
+                    stopper = character;
+                    point = start;
+                }
+            }
             foreach (RaycastHit hit in hits)
             {
                 CharacterEntity character = hit.collider.GetComponent<CharacterEntity>();

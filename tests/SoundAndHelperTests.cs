@@ -1,0 +1,165 @@
+// Sound through the audio stand-in, and the helper components doing what their comments say.
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using Xunit;
+
+public class SoundAndHelperTests : InRunTest
+{
+	// Job 18: the run's music, the shot and the reload of the weapon in hand, and every effect,
+	// weapon, reload, explosion and action sound reach the audio stand-in under their group names
+	// (lower-case type, "_shot", "_reload", "_explode"; "<owner>_<action>"). A vehicle asking for
+	// its engine every frame is heard once; the player's run has no sound.
+	[Fact]
+	public void SoundsReachTheAudioStandIn()
+	{
+		string start = Sounds(() => Run(WeaponType.PISTOL));
+		Assert.Contains("playlist Playlist1 play BGM", start);
+		string shot = Sounds(() => { Host.Tap(800, 290); Assert.True(Host.Click("BtnReload")); Host.Frames(5); });
+		Assert.Contains("play pistol_shot vol", shot);
+		Assert.Contains("play pistol_reload vol", shot);
+		AudioManager audio = AudioManager.Instance;
+		string all = Sounds(() => {
+			foreach (SoundEffectType effect in Enum.GetValues(typeof(SoundEffectType))) audio.PlayEffectSound(effect);
+			foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
+			{
+				audio.PlayWeaponAttackSound(weapon);
+				audio.PlayReloadSound(weapon);
+				audio.PlayExplodeSound(weapon);
+			}
+			audio.PlayBulletSound();
+			audio.PlayActionSound(CharacterType.ENEMY, EnemyType.TANK_ENEMY, ActionType.RUN_FORWARD);
+			audio.PlayActionSound(CharacterType.ENEMY, EnemyType.TANK_ENEMY, ActionType.RUN_FORWARD);
+			audio.PlayActionSound(CharacterType.PLAYER, EnemyType.PISTOL_ENEMY, ActionType.JUMP_START);
+			audio.PlayActionSound(CharacterType.PLAYER, EnemyType.PISTOL_ENEMY, ActionType.RUN_FORWARD);
+		});
+		foreach (SoundEffectType effect in Enum.GetValues(typeof(SoundEffectType)))
+			Assert.Contains("play " + effect.ToString().ToLower() + " vol", all);
+		foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
+			foreach (string use in new[] { "_shot", "_reload", "_explode" })
+				Assert.Contains("play " + weapon.ToString().ToLower() + use + " vol", all);
+		Assert.Contains("play bullet_hit vol", all);
+		Assert.Single(Regex.Matches(all, "play tank_run vol"));
+		Assert.Contains("play player_jump_start vol", all);
+		Assert.DoesNotContain("play player_run", all);
+	}
+
+	// Job 19: the helper components on objects of their own, as a scene would hold them.
+	[Fact]
+	public void HelpersDoWhatTheirCommentsSay()
+	{
+		Host.Start();
+		// Utilizer: a flash brings the cover forward, then puts it back and hides it; a cover fades
+		// in and back out and hides; panels fade in and out over half the time; angles.
+		Utilizer utilizer = GameSetup.Obj("Utilizer", null, typeof(Utilizer)).GetComponent<Utilizer>();
+		utilizer.DimCover = GameSetup.Obj("DimCover", utilizer.gameObject, typeof(UITexture));
+		UITexture cover = utilizer.DimCover.GetComponent<UITexture>();
+		cover.color = new Color(0, 0, 0, 0);
+		utilizer.FlashScreen(Color.white, 0.5f);
+		Assert.Equal(-900, cover.transform.localPosition.z);
+		Assert.Equal(Color.white, cover.color);
+		Host.Frames(35);
+		Assert.Equal(0, cover.transform.localPosition.z);
+		Assert.False(utilizer.DimCover.activeSelf);
+		utilizer.ShowScreenCover(new Color(0, 0, 0, 1), 1, 0.5f);
+		Host.Frames(31);
+		Assert.Equal(new Color(0, 0, 0, 1), cover.color);
+		Host.Frames(90);
+		Assert.Equal(0, cover.color.a);
+		Assert.False(utilizer.DimCover.activeSelf);
+		UIPanel panel = GameSetup.Obj("Panel", null, typeof(UIPanel)).GetComponent<UIPanel>();
+		utilizer.fadeInPanel(panel.gameObject, 1);
+		Host.Frames(31);
+		Assert.Equal(1, panel.alpha);
+		utilizer.fadeOutPanel(panel.gameObject, 1);
+		Host.Frames(31);
+		Assert.Equal(0, panel.alpha);
+		Assert.Equal(135, utilizer.DistanceToAngleInDegree(1, -1), 3);
+		Assert.Equal(-45, utilizer.DistanceToAngleInDegree(-1, 1), 3);
+		// Its WWW fetch of a file URL (the coroutine starts at once, to its first yield).
+		string file = Path.Combine(Folder, "data.txt");
+		File.WriteAllText(file, "hello");
+		WWW www = utilizer.getWWW("file://" + file);
+		Host.Frames(2);
+		Assert.True(www.isDone);
+		Assert.Equal("hello", www.text);
+
+		// FPS: the frame rate averaged over each half second, green from 30, yellow below.
+		FPS fps = GameSetup.Obj("FPS", null).AddComponent<FPS>();
+		fps.Bg = GameSetup.Obj("Bg", fps.gameObject);
+		fps.TxtValue = GameSetup.Label("TxtValue", fps.gameObject);
+		Host.Frames(40);
+		Assert.Equal("60.00 FPS", fps.TxtValue.text);
+		Assert.Equal(Color.green, fps.TxtValue.color);
+		for (int i = 0; i < 30; i++) Engine.Step(0.05f);
+		Assert.Equal("20.00 FPS", fps.TxtValue.text);
+		Assert.Equal(Color.yellow, fps.TxtValue.color);
+
+		// DyingAlert: shows and pulses its cover from 0 to 0.8; a paused value holds until the
+		// next start, which restores the pulse.
+		DyingAlert alert = GameSetup.Obj("Alert", null).AddComponent<DyingAlert>();
+		alert.tweenObject = GameSetup.Obj("Cover", alert.gameObject, typeof(TweenAlpha));
+		alert.tweenObject.SetActive(false);
+		Host.Frames(1);
+		alert.StartTween(0.5f);
+		TweenAlpha pulse = alert.tweenObject.GetComponent<TweenAlpha>();
+		Assert.True(alert.tweenObject.activeSelf && pulse.enabled);
+		Assert.Equal(0.5f, pulse.duration);
+		alert.PauseWithValue(0.3f);
+		alert.StopTween();
+		Assert.False(alert.tweenObject.activeSelf);
+		Assert.Equal(0.3f, pulse.to);
+		alert.StartTween();
+		Assert.Equal(0, pulse.from);
+		Assert.Equal(0.8f, pulse.to);
+
+		// JoyStickManager: the stick's length ignores z; letting go recentres the knob.
+		JoyStickManager stick = GameSetup.Obj("Joy", null).AddComponent<JoyStickManager>();
+		stick.mStick = GameSetup.Obj("Knob", stick.gameObject).transform;
+		stick.mStick.localPosition = new Vector3(3, 4, 0);
+		Assert.Equal(5, stick.CalRange(new Vector3(3, 4, 9)), 3);
+		stick.OnPress();
+		Assert.True(stick.selected);
+		stick.OnRelease();
+		Assert.False(stick.selected);
+		Assert.Equal(Vector3.zero, stick.mStick.localPosition);
+
+		// tk2dDemoButtonController: 4 degrees a second about y after SpinLeft, still after
+		// StopSpinning.
+		GameObject spinner = GameSetup.Obj("Spinner", null, typeof(tk2dDemoButtonController));
+		spinner.SendMessage("SpinLeft", SendMessageOptions.RequireReceiver);
+		Host.Frames(60);
+		Assert.Equal(4, spinner.transform.eulerAngles.y, 1);
+		spinner.SendMessage("StopSpinning", SendMessageOptions.RequireReceiver);
+		Host.Frames(30);
+		Assert.Equal(4, spinner.transform.eulerAngles.y, 1);
+
+		// tk2dDemoReloadController: the loaded scene starts again from its own set-up.
+		TopSceneManager title = UnityEngine.Object.FindObjectsOfType<TopSceneManager>()[0];
+		GameSetup.Obj("Reload", null, typeof(tk2dDemoReloadController)).SendMessage("Reload", SendMessageOptions.RequireReceiver);
+		Host.Frames(2);
+		TopSceneManager[] again = UnityEngine.Object.FindObjectsOfType<TopSceneManager>();
+		Assert.Single(again);
+		Assert.NotSame(title, again[0]);
+	}
+
+	// Job 19 (in a run): the "Background" sprite takes the saved colour filter once the run
+	// plays, keeping its own alpha; Util maps a tap off the screen to the nearest corner of the
+	// game camera's view.
+	[Fact]
+	public void RunBackgroundTakesTheSavedFilter()
+	{
+		SaveManager.MySettings.ColorFilter = new Color(0.2f, 0.4f, 0.6f, 1);
+		UISpriteWithFilter background = null;
+		OpenMenu();
+		foreach (UISpriteWithFilter s in UnityEngine.Object.FindObjectsOfType<UISpriteWithFilter>()) background = s;
+		background.color = new Color(1, 1, 1, 0.5f);
+		Assert.True(Host.Click("BtnPlay"));
+		Host.Frames(2);
+		Assert.Equal(new Color(0.2f, 0.4f, 0.6f, 0.5f), background.color);
+		Transform space = CharacterManager.Instance.transform;
+		Vector3 corner = space.InverseTransformPoint(GameManager.Instance.gameCamera.ViewportToWorldPoint(new Vector3(1, 0, 0)));
+		Assert.Equal(corner, Util.GetScreenToGuiSpace(new Vector3(2000, -50, 0), space));
+	}
+}
