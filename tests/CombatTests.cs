@@ -58,19 +58,6 @@ public abstract class InRunTest : GameTest
 		Vector3 p = GameManager.Instance.gameCamera.WorldToScreenPoint(world);
 		Host.Tap(p.x, p.y);
 	}
-
-	/// <summary>
-	/// What the audio stand-in printed while the action ran.
-	/// </summary>
-	protected static string Sounds(Action action)
-	{
-		TextWriter old = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try { action(); }
-		finally { Console.SetOut(old); }
-		return output.ToString();
-	}
 }
 
 public class CombatTests : InRunTest
@@ -103,7 +90,7 @@ public class CombatTests : InRunTest
 		float hp = enemy.CurrentHp;
 		int inFlight = 0;
 		bool casings = false;
-		string sounds = Sounds(() => {
+		string sounds = Output(() => {
 			TapAt(enemy.transform.position);
 			for (int i = 0; i < 90; i++)
 			{
@@ -205,7 +192,7 @@ public class CombatTests : InRunTest
 		CharacterEntity target = who == "Player" ? Player : Spawn<BaseEnemy>(who, 0);
 		target.CurrentHp = target.MaxHP + 50;
 		Assert.Equal(target.MaxHP, target.CurrentHp);
-		string sounds = Sounds(() => target.GetShootAtContact(damage, target.transform.localPosition));
+		string sounds = Output(() => target.GetShootAtContact(damage, target.transform.localPosition));
 		Assert.Equal(blood, UnityEngine.Object.FindObjectsOfType<Blood>().Length > 0);
 		Assert.Equal(spark, Utilizer.FindChildByName(target.transform, "ShootToSteelEffect(Clone)") != null);
 		Assert.Equal(spark, sounds.Contains("play bullet_hit"));

@@ -56,6 +56,36 @@ public abstract class GameTest : IDisposable
 		Host.Frames(60);
 	}
 
+	/// <summary>
+	/// The text of the active label of that name.
+	/// </summary>
+	protected static string Label(string name)
+	{
+		return Host.Find(name).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>
+	/// The texts of the language in use.
+	/// </summary>
+	protected static TextGame Texts
+	{
+		get { return LocalizationManager.Instance.TextInGame; }
+	}
+
+	/// <summary>
+	/// Runs the action and returns what the scripts and the stand-ins printed meanwhile (the sounds
+	/// the audio stand-in played among them).
+	/// </summary>
+	protected static string Output(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try { action(); }
+		finally { Console.SetOut(old); }
+		return output.ToString();
+	}
+
 	public void Dispose()
 	{
 		Console.SetError(oldError);

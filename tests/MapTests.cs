@@ -53,7 +53,7 @@ public class MapTests : InRunTest
 			PlaceAhead(enemy, obj.transform.position.x - Player.transform.position.x + 3);
 			enemy.TimeToNextShoot = float.MaxValue;
 		}
-		string sounds = Sounds(() => { TapAt(obj.transform.position); Host.Frames(120); });
+		string sounds = Output(() => { TapAt(obj.transform.position); Host.Frames(120); });
 		Assert.Equal(ActionType.DIED, obj.GetComponent<CharacterEntity>().CurrentActionType);
 		Assert.Contains("play " + sound, sounds);
 		if (enemy != null) Assert.Equal(95 - (500 / 2f - 10 / 4f), enemy.CurrentHp, 3);
@@ -105,7 +105,7 @@ public class MapTests : InRunTest
 		Hostage hostage = Utilizer.FindChildByName(prison.transform, "Hostage").GetComponent<Hostage>();
 		Host.Frames(30);
 		Host.Joystick(1, 0);
-		string sounds = Sounds(() => Host.Frames(200));
+		string sounds = Output(() => Host.Frames(200));
 		Host.Joystick(0, 0);
 		Assert.Contains("play open_jail", sounds);
 		Assert.Equal(100 + 150 * 20 / 100f, Player.CurrentHp);
@@ -140,7 +140,7 @@ public class MapTests : InRunTest
 		Assert.Equal(new[] { "Ann 9m", "Me 4m" }, Array.ConvertAll(markers, m => m.lbName.text + " " + m.lbScore.text).OrderBy(t => t));
 		Assert.False(Player.IsFeverTime);
 		Host.Joystick(1, 0);
-		string sounds = Sounds(() => Host.Frames(300));
+		string sounds = Output(() => Host.Frames(300));
 		Host.Joystick(0, 0);
 		Assert.True(Player.IsFeverTime);
 		Assert.Contains("play new_score", sounds);

@@ -6,16 +6,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-	static string Text(string name)
-	{
-		return Host.Find(name).GetComponent<UILabel>().text;
-	}
-
-	static TextGame Texts
-	{
-		get { return LocalizationManager.Instance.TextInGame; }
-	}
-
 	[Fact]
 	public void MenuShowsRecordsAndCountsMoneyUp()
 	{
@@ -25,28 +15,28 @@ public class MenuTests : GameTest
 		SaveManager.MyProfile.SessionMoney = 250;
 		OpenMenu();
 		// "N0" in the invariant culture: thousands split by commas; the distance in metres.
-		Assert.Equal(new[] { "12,345m", "1,234", "5,678", "250" }, new[] { "LbDistance", "LbKill", "LbMoney", "LbSessionMoney" }.Select(Text));
+		Assert.Equal(new[] { "12,345m", "1,234", "5,678", "250" }, new[] { "LbDistance", "LbKill", "LbMoney", "LbSessionMoney" }.Select(Label));
 		Assert.Equal(new[] { Texts.distance, Texts.kill, Texts.money, Texts.ranking },
-			new[] { "LbDistanceTitle", "LbKillTitle", "LbSessionMoneyTitle", "lbRankingTitle" }.Select(Text));
+			new[] { "LbDistanceTitle", "LbKillTitle", "LbSessionMoneyTitle", "lbRankingTitle" }.Select(Label));
 
 		// Shown again after the shop, the money is read afresh.
 		SaveManager.MyProfile.Money = 9000;
 		Host.Click("BtnCustomize");
 		Host.Click("BtnDone");
-		Assert.Equal("9,000", Text("LbMoney"));
+		Assert.Equal("9,000", Label("LbMoney"));
 
 		// Up by 200 a frame while 200 more still fits, then the exact sum: 1000 to 1450.
 		MenuScreen menu = UIManager.Instance.menuScreen;
 		menu.UpdateMoney(1000, 1450);
-		Assert.Equal("1,200", Text("LbMoney"));
+		Assert.Equal("1,200", Label("LbMoney"));
 		Host.Frames(1);
-		Assert.Equal("1,400", Text("LbMoney"));
+		Assert.Equal("1,400", Label("LbMoney"));
 		Host.Frames(1);
-		Assert.Equal("1,450", Text("LbMoney"));
+		Assert.Equal("1,450", Label("LbMoney"));
 
 		SaveManager.MyProfile.Score = 20000;
 		menu.ShowScore();
-		Assert.Equal("20,000m", Text("LbDistance"));
+		Assert.Equal("20,000m", Label("LbDistance"));
 	}
 
 	static RankingPlayerEntity[] Rows()
@@ -110,7 +100,7 @@ public class MenuTests : GameTest
 	{
 		OpenMenu();
 		Host.Click("BtnLoginFB");
-		Assert.Equal(Texts.disconnet_network, Text("LblRankingInfo"));
+		Assert.Equal(Texts.disconnet_network, Label("LblRankingInfo"));
 		Assert.NotNull(Host.Find("BtnLoginFB"));
 
 		SignIn("me");
@@ -127,7 +117,7 @@ public class MenuTests : GameTest
 		OpenMenu();
 		Host.Click("BtnSetting");
 		Assert.Equal(new[] { Texts.setting, Texts.sound_effect, Texts.sound_background, Texts.ok },
-			new[] { "lbSettingTitle", "lbSoundFX", "lbBgMusic", "lbOk" }.Select(Text));
+			new[] { "lbSettingTitle", "lbSoundFX", "lbBgMusic", "lbOk" }.Select(Label));
 		Assert.Equal(0.8f, Host.Find("SliderMusic").GetComponent<UISlider>().value);
 		Host.Click("3");
 		Host.SetSlider("SliderEffect", 0.2f);
@@ -157,24 +147,24 @@ public class MenuTests : GameTest
 	{
 		OpenMenu();
 		Assert.True(SaveManager.MyProfile.PlayedTutorial);
-		Assert.Equal(Texts.tut_title_1, Text("LblTitle"));
-		Assert.Equal(Texts.tut_btn_skip, Text("BtnContent"));
+		Assert.Equal(Texts.tut_title_1, Label("LblTitle"));
+		Assert.Equal(Texts.tut_btn_skip, Label("BtnContent"));
 		Assert.Null(Host.Find("BtnLeft"));
 		string[] titles = { Texts.tut_title_2, Texts.tut_title_3, Texts.tut_title_4, Texts.tut_title_5 };
 		string[] contents = { Texts.tut_content_2, Texts.tut_content_3, Texts.tut_content_4, Texts.tut_content_5 };
 		for (int i = 0; i < 4; i++)
 		{
 			Host.Click("BtnRight");
-			Assert.Equal(titles[i], Text("LblTitle"));
-			Assert.Equal(contents[i], Text("LblContent"));
+			Assert.Equal(titles[i], Label("LblTitle"));
+			Assert.Equal(contents[i], Label("LblContent"));
 			Assert.Equal("Tut_" + (i + 2), Host.Find("ImageContent").GetComponent<UISprite>().spriteName);
 		}
 		// The last page: no right button, "done" on the skip button; back a page gives "skip" again.
 		Assert.Null(Host.Find("BtnRight"));
-		Assert.Equal(Texts.tut_btn_done, Text("BtnContent"));
+		Assert.Equal(Texts.tut_btn_done, Label("BtnContent"));
 		Host.Click("BtnLeft");
-		Assert.Equal(Texts.tut_title_4, Text("LblTitle"));
-		Assert.Equal(Texts.tut_btn_skip, Text("BtnContent"));
+		Assert.Equal(Texts.tut_title_4, Label("LblTitle"));
+		Assert.Equal(Texts.tut_btn_skip, Label("BtnContent"));
 		Host.Click("BtnSkip");
 		Assert.Null(Host.Find("TutorialDialog"));
 		Assert.Equal(0.55f, Time.timeScale);

@@ -22,11 +22,6 @@ public class ProfileTests : GameTest
 		Host.Start();
 	}
 
-	static string Text(string name)
-	{
-		return Host.Find(name).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void ProfileAndSettingsSurviveRestart()
 	{
@@ -53,7 +48,7 @@ public class ProfileTests : GameTest
 		Host.Frames(60);
 		// The tutorial was seen in the first session.
 		Assert.Null(Host.Find("TutorialDialog"));
-		Assert.Equal(new[] { "3,210", "4,567m", "89" }, new[] { "LbMoney", "LbDistance", "LbKill" }.Select(Text));
+		Assert.Equal(new[] { "3,210", "4,567m", "89" }, new[] { "LbMoney", "LbDistance", "LbKill" }.Select(Label));
 		Host.Click("BtnSetting");
 		Assert.True(Host.Find("8").GetComponent<UIToggle>().value);
 		Assert.Equal(new[] { 1, 1, -1, 1, -1, -1, -1, -1 }, SaveManager.MyProfile.ListUnlockWeapon);
@@ -142,15 +137,15 @@ public class ProfileTests : GameTest
 				Assert.False(string.IsNullOrEmpty((string)texts[field.Name]), field.Name);
 				Assert.Equal((string)texts[field.Name], (string)field.GetValue(LocalizationManager.Instance.TextInGame));
 			}
-			Assert.Equal(texts["loading"] + " 0%", Text("lbInfo"));
+			Assert.Equal(texts["loading"] + " 0%", Label("lbInfo"));
 			Host.Frames(5);
 			Host.Click("BtnStart");
 			Host.Frames(60);
-			Assert.Equal((string)texts["distance"], Text("LbDistanceTitle"));
-			Assert.Equal((string)texts["tut_title_1"], Text("LblTitle"));
+			Assert.Equal((string)texts["distance"], Label("LbDistanceTitle"));
+			Assert.Equal((string)texts["tut_title_1"], Label("LblTitle"));
 			Assert.Equal(tutorialAtlas, Host.Find("ImageContent").GetComponent<UISprite>().atlas.name);
 			Host.Press(KeyCode.Escape);
-			Assert.Equal((string)texts["do_you_quit"], Text("lbDoYouExit"));
+			Assert.Equal((string)texts["do_you_quit"], Label("lbDoYouExit"));
 		}
 		finally
 		{

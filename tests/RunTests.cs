@@ -17,11 +17,6 @@ public class RunTests : GameTest
 		get { return CharacterManager.Instance.player; }
 	}
 
-	static string Label(string name)
-	{
-		return Host.Find(name).GetComponent<UILabel>().text;
-	}
-
 	/// <summary>
 	/// Frames of 1/60 s that pass the given seconds of game time in a run.
 	/// </summary>
@@ -38,19 +33,11 @@ public class RunTests : GameTest
 	{
 		if (Host.Find("BtnPlay") == null) OpenMenu();
 		Host.Click("BtnSkip");
-		TextWriter oldOut = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try
+		return Output(() =>
 		{
 			Assert.True(Host.Click("BtnPlay"));
 			Host.Frames(frames);
-		}
-		finally
-		{
-			Console.SetOut(oldOut);
-		}
-		return output.ToString();
+		});
 	}
 
 	[Fact]

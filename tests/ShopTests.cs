@@ -5,16 +5,6 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-	static string Label(string name)
-	{
-		return Host.Find(name).GetComponent<UILabel>().text;
-	}
-
-	static TextGame Text
-	{
-		get { return LocalizationManager.Instance.TextInGame; }
-	}
-
 	void OpenShop()
 	{
 		OpenMenu();
@@ -48,7 +38,7 @@ public class ShopTests : GameTest
 
 		// The bow's card is locked: selecting it offers the purchase; bought, it takes the free slot 2.
 		Assert.True(Host.Click("BtnSelect#2"));
-		Assert.Equal(Text.do_you_buy, Label("LblQuestion"));
+		Assert.Equal(Texts.do_you_buy, Label("LblQuestion"));
 		Assert.True(Host.Click("BtnAccept"));
 		Host.Frames(1);
 		int money = 10000 - WeaponDataTemp.GetMoneyToUnlockWeapon(WeaponType.BOW);
@@ -97,14 +87,14 @@ public class ShopTests : GameTest
 		Assert.True(Host.Click("BtnPurchase"));
 		Assert.Equal("6,000", UIManager.Instance.selectWeaponManager.PanelWeaponPurchase.GetComponent<WeaponUpgradeManager>().LblPrice.text);
 		Assert.True(Host.Click("BtnAccept"));
-		Assert.Equal(Text.not_enough_money, info.ActionName.text);
+		Assert.Equal(Texts.not_enough_money, info.ActionName.text);
 		Assert.Equal(-1, SaveManager.MyProfile.ListUnlockWeapon[(int)WeaponType.SHOTGUN]);
 		Assert.True(Host.Click("BtnClose"));
 		Assert.Null(Host.Find("PanelDialogInfo"));
 
 		// The rocket would be a sixth.
 		Assert.True(Host.Click("BtnSelect#7"));
-		Assert.Equal(Text.limit_weapon, info.ActionName.text);
+		Assert.Equal(Texts.limit_weapon, info.ActionName.text);
 		Assert.Equal(WeaponType.ROCKET, Host.Find("WeaponLimit").transform.parent.GetComponent<WeaponInfo>().WeaponType);
 		Assert.Equal(new[] { 0, 1, 3, 4, 5 }, SaveManager.MyProfile.ListActiveWeapon);
 		Assert.True(Host.Click("BtnClose"));
@@ -112,7 +102,7 @@ public class ShopTests : GameTest
 		// The pistol's upgrade at level 30 costs 500 + 3000, which the money covers.
 		Assert.True(Host.Click("BtnUpgrade#1"));
 		Assert.True(Host.Click("BtnAccept"));
-		Assert.Equal(Text.already_max_level, info.ActionName.text);
+		Assert.Equal(Texts.already_max_level, info.ActionName.text);
 		Assert.Equal(WeaponDataTemp.LevelMax, SaveManager.MyProfile.GetLevel(WeaponType.PISTOL));
 		Host.Frames(1);
 		Assert.Equal(5000, SaveManager.MyProfile.Money);

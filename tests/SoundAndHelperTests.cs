@@ -14,13 +14,13 @@ public class SoundAndHelperTests : InRunTest
 	[Fact]
 	public void SoundsReachTheAudioStandIn()
 	{
-		string start = Sounds(() => Run(WeaponType.PISTOL));
+		string start = Output(() => Run(WeaponType.PISTOL));
 		Assert.Contains("playlist Playlist1 play BGM", start);
-		string shot = Sounds(() => { Host.Tap(800, 290); Assert.True(Host.Click("BtnReload")); Host.Frames(5); });
+		string shot = Output(() => { Host.Tap(800, 290); Assert.True(Host.Click("BtnReload")); Host.Frames(5); });
 		Assert.Contains("play pistol_shot vol", shot);
 		Assert.Contains("play pistol_reload vol", shot);
 		AudioManager audio = AudioManager.Instance;
-		string all = Sounds(() => {
+		string all = Output(() => {
 			foreach (SoundEffectType effect in Enum.GetValues(typeof(SoundEffectType))) audio.PlayEffectSound(effect);
 			foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
 			{

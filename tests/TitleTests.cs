@@ -19,19 +19,6 @@ public class TitleTests : GameTest
 		return Host.Find("Background").GetComponent<UI2DSprite>().color;
 	}
 
-	/// <summary>
-	/// Runs the action and returns what the scripts and the stand-ins printed meanwhile.
-	/// </summary>
-	protected static string Output(Action action)
-	{
-		TextWriter old = Console.Out;
-		StringWriter output = new StringWriter();
-		Console.SetOut(output);
-		try { action(); }
-		finally { Console.SetOut(old); }
-		return output.ToString();
-	}
-
 	[Fact]
 	public void TitleAppliesSavedSettingsLoadsGameSceneAndStarts()
 	{
