@@ -65,6 +65,9 @@ public class ShopTests : GameTest
 		Assert.Null(Host.Find("LblWeaponNumberSelect#2"));
 		Assert.True(Host.Click("BtnSelect#2"));
 		Assert.Equal(new[] { 0, 1, -1, -1, -1 }, SaveManager.MyProfile.ListActiveWeapon);
+		// The pistol's card is fixed in the first slot.
+		Assert.True(Host.Click("BtnSelect#1"));
+		Assert.Equal(new[] { 0, 1, -1, -1, -1 }, SaveManager.MyProfile.ListActiveWeapon);
 
 		Assert.True(Host.Click("BtnDone"));
 		Host.Frames(1);
