@@ -1,5 +1,6 @@
 // Stand-in for HOTween (Holoville.HOTween): HOTween.To changes the named float field or property
-// of any object to the given value over "duration" seconds of game time, then calls OnComplete.
+// of any object to the given value over "duration" seconds of game time, then calls OnComplete; a
+// tween on an engine object that was destroyed is dropped.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -85,6 +86,19 @@ namespace Holoville.HOTween
 				return t >= 1f;
 			}
 
+			/// <summary>
+			/// True once the engine object tweened was destroyed (its scene unloaded): the tween is
+			/// then dropped without its callback, as HOTween kills it.
+			/// </summary>
+			public bool TargetDestroyed
+			{
+				get
+				{
+					Object target = mTarget as Object;
+					return !ReferenceEquals(target, null) && target == null;
+				}
+			}
+
 			public void Complete()
 			{
 				if (mParms.onComplete != null) mParms.onComplete();
@@ -97,6 +111,11 @@ namespace Holoville.HOTween
 		{
 			foreach (Tween tween in tweens.ToArray())
 			{
+				if (tween.TargetDestroyed)
+				{
+					tweens.Remove(tween);
+					continue;
+				}
 				if (!tween.Step(Time.deltaTime)) continue;
 				tweens.Remove(tween);
 				tween.Complete();
