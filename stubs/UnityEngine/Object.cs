@@ -69,12 +69,7 @@ namespace UnityEngine
         #region Instantiate
         public static Object Instantiate(Object original)
         {
-            return Clone(original, false, Vector3.zero, Quaternion.identity);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Clone(original, true, position, rotation);
+            return Clone(original);
         }
 
         /// <summary>
@@ -82,7 +77,7 @@ namespace UnityEngine
         /// every reference into the source hierarchy at its counterpart in the copy. Awake/OnEnable run
         /// only once the copy is complete, with the source root's active state.
         /// </summary>
-        static Object Clone(Object original, bool placed, Vector3 position, Quaternion rotation)
+        static Object Clone(Object original)
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
@@ -91,11 +86,6 @@ namespace UnityEngine
             foreach (Component c in sources) CopyFields(c, (Component)map[c], map);
 
             copy.name = source.name + "(Clone)";
-            if (placed)
-            {
-                copy.transform.position = position;
-                copy.transform.rotation = rotation;
-            }
             copy.SetActive(source.activeSelf);
             return map[original];
         }

@@ -15,7 +15,6 @@ namespace UnityEngine
     {
         None = 0,
         FreezePositionX = 2,
-        FreezePositionY = 4,
         FreezePositionZ = 8,
         FreezeRotationX = 16,
         FreezeRotationY = 32,
