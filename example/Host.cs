@@ -42,14 +42,25 @@ public static class Host
 
 	/// <summary>
 	/// Clicks the active object of that name, as NGUI does: it gets "OnClick", which its button,
-	/// toggle or hook act on. False when there is no such object.
+	/// toggle or hook act on. False when there is no such object, or when the menu or the shop lies
+	/// over it (the run's HUD under them).
 	/// </summary>
 	public static bool Click(string name)
 	{
 		GameObject go = Find(name);
-		if (go == null) return false;
+		if (go == null || Covered(go)) return false;
 		go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 		return true;
+	}
+
+	static bool Covered(GameObject go)
+	{
+		UIManager ui = UIManager.Instance;
+		if (ui == null || !ui.menuScreen.gameObject.activeInHierarchy && !ui.selectWeaponManager.gameObject.activeInHierarchy)
+			return false;
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.GetComponent<HUDManager>() != null) return true;
+		return false;
 	}
 
 	/// <summary>

@@ -146,7 +146,7 @@ public class FacebookManager : MonoBehaviour
     }
 
     /// <summary>
-    /// The Facebook stand-in serves no pictures, so the avatar gets a blank picture of the asked size.
+    /// No profile picture is served, so the avatar gets a blank picture of the asked size.
     /// </summary>
     public void GetAvartarById(string id, UITexture texture, int width, int height)
     {

@@ -166,7 +166,7 @@ public class WeaponInfo : WeaponStatus
 		imageWeapon.spriteName="wep_big_"+this.mWeaponType.ToString().ToLower();
 		imageWeapon.MakePixelPerfect();
         string weaponName=string.Empty;			
-        // RAY_GUN has no case, so its name label is set to an empty string.
+        // A type without a case gets an empty name label.
         switch(mWeaponType)
         {
 			case WeaponType.BOW:

@@ -278,7 +278,7 @@ public class CombatTests : InRunTest
 		ShootAt(enemy, -1.5f, 30);
 		Assert.False(enemy.IsHeadShot);
 		enemy.CurrentHp = 1;
-		for (int i = 0; i < 5 && enemy.CurrentActionType != ActionType.DIED; i++) ShootAt(enemy, 1.5f, 30);
+		for (int i = 0; i < 5 && enemy.CurrentActionType != ActionType.DIED; i++) ShootAt(enemy, 1f, 30);
 		Assert.True(enemy.IsHeadShot);
 		Assert.Equal(ActionType.DIED, enemy.CurrentActionType);
 		Assert.Equal(1, GameManager.Instance.CountEnemyKilled);

@@ -51,7 +51,7 @@ public abstract class GameTest : IDisposable
 	protected void OpenMenu()
 	{
 		Host.Start();
-		Host.Frames(5);
+		Host.Frames(10);
 		Assert.True(Host.Click("BtnStart"));
 		Host.Frames(60);
 	}

@@ -43,7 +43,7 @@ public class ProfileTests : GameTest
 		Assert.Equal(saved, Host.Find("Background").GetComponent<UI2DSprite>().color);
 		Assert.Equal(0.4f, MasterAudio.GrabBusByName("Shot").volume);
 		Assert.Equal(0.3f, MasterAudio.PlaylistMasterVolume);
-		Host.Frames(5);
+		Host.Frames(10);
 		Host.Click("BtnStart");
 		Host.Frames(60);
 		// The tutorial was seen in the first session.
@@ -138,7 +138,7 @@ public class ProfileTests : GameTest
 				Assert.Equal((string)texts[field.Name], (string)field.GetValue(LocalizationManager.Instance.TextInGame));
 			}
 			Assert.Equal(texts["loading"] + " 0%", Label("lbInfo"));
-			Host.Frames(5);
+			Host.Frames(10);
 			Host.Click("BtnStart");
 			Host.Frames(60);
 			Assert.Equal((string)texts["distance"], Label("LbDistanceTitle"));

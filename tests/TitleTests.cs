@@ -29,11 +29,13 @@ public class TitleTests : GameTest
 		Assert.Equal(Filter(4), TitleBackground());
 		Assert.Equal(0.25f, MasterAudio.GrabBusByName("Shot").volume);
 		Assert.Equal(0.5f, MasterAudio.PlaylistMasterVolume);
-		// The first frame shows "<loading> N%" with the progress so far; start waits for 90 %.
-		Assert.Equal(LocalizationManager.Instance.TextInGame.loading + " 0%", Host.Find("lbInfo").GetComponent<UILabel>().text);
+		// Each frame shows "<loading> N%" with the progress so far; start waits for 90 %.
+		Assert.Equal(Texts.loading + " 0%", Label("lbInfo"));
+		Host.Frames(3);
+		Assert.Equal(Texts.loading + " 30%", Label("lbInfo"));
 		Assert.Null(Host.Find("BtnStart"));
 
-		Host.Frames(1);
+		Host.Frames(6);
 		Assert.Null(Host.Find("lbInfo"));
 		string output = Output(() => { Host.Click("BtnStart"); Host.Frames(20); });
 		Assert.Contains("[audio] play start_game", output);

@@ -89,7 +89,15 @@ public static class FB
 		}
 		else if (path.EndsWith("/scores") && method == HttpMethod.GET)
 		{
-			result = new FBResult(new JObject { ["data"] = new JArray(LoadScores().OrderByDescending(s => (double)s["score"])) }.ToString(Formatting.None));
+			// A score file that is not JSON answers an error, as a server would, not an exception.
+			try
+			{
+				result = new FBResult(new JObject { ["data"] = new JArray(LoadScores().OrderByDescending(s => (double)s["score"])) }.ToString(Formatting.None));
+			}
+			catch (JsonReaderException e)
+			{
+				result = new FBResult("", e.Message);
+			}
 		}
 		else if (path == "/me/scores" && method == HttpMethod.POST && formData != null && formData.ContainsKey("score"))
 		{

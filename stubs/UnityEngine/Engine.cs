@@ -195,8 +195,8 @@ namespace UnityEngine
             foreach (KeyValuePair<Object, float> p in due) DestroyNow(p.Key);
         }
 
-        // A level asked for during the frame, then background loads: they reach 0.9 and switch the
-        // scene once allowed.
+        // A level asked for during the frame, then background loads: they go up by a tenth a frame to
+        // 0.9 and switch the scene once allowed there.
         static void RunLoading()
         {
             if (pendingLevel >= 0)
@@ -207,8 +207,8 @@ namespace UnityEngine
             }
             foreach (AsyncOperation operation in loadingOperations.ToArray())
             {
-                operation.progress = 0.9f;
-                if (!operation.allowSceneActivation) continue;
+                operation.progress = Math.Min(0.9f, operation.progress + 0.1f);
+                if (!operation.allowSceneActivation || operation.progress < 0.9f) continue;
                 loadingOperations.Remove(operation);
                 LoadScene(operation.level);
                 operation.progress = 1f;
