@@ -27,6 +27,8 @@ public class SettingDialog : MonoBehaviour
 
     public void Init()
     {
+        // Init runs at every opening; the handler is taken off first so it is held once.
+        UIEventListener.Get(mSoundFX.gameObject).onPress -= ChangeVolumeEffect;
         UIEventListener.Get(mSoundFX.gameObject).onPress += ChangeVolumeEffect;
 
         

@@ -133,7 +133,9 @@ public class MenuTests : GameTest
 
 		Host.Click("BtnSetting");
 		Host.Click("3");
-		Host.SetSlider("SliderEffect", 0.2f);
+		// Opened a second time, the dialog still previews the effect volume with one shot.
+		string shots = Output(() => Host.SetSlider("SliderEffect", 0.2f));
+		Assert.Single(shots.Split('\n'), line => line.Contains("play pistol_shot"));
 		Host.SetSlider("SliderMusic", 0.7f);
 		Host.Click("BtnSettingOk");
 		Assert.Null(Host.Find("SettingDialog"));
