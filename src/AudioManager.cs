@@ -16,10 +16,11 @@ public class AudioManager : MonoBehaviour
     public bool IsStartGame { get; set; }
 
     /// <summary>
-    /// Last action sound per enemy type. Vehicles ask for their sound every frame while on screen,
-    /// so a sound plays again only after another sound of that type came between.
+    /// Action of the last sound per enemy type (IDLE, which has none, before the first). Vehicles
+    /// ask for their sound every frame while on screen, so a sound plays again only after another
+    /// sound of that type came between.
     /// </summary>
-    private string[] lastEnemySound = new string[System.Enum.GetValues(typeof(EnemyType)).Length];
+    private ActionType[] lastEnemyAction = new ActionType[System.Enum.GetValues(typeof(EnemyType)).Length];
 
     void Awake()
     {
@@ -78,35 +79,34 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void PlayActionSound(CharacterType characterType, EnemyType enemyType, ActionType actionType)
     {
-        string owner = characterType == CharacterType.ENEMY ? enemyType.ToString().ToLower().Replace("_enemy", "") : characterType.ToString().ToLower();
-        string soundName = null;
+        bool isEnemy = characterType == CharacterType.ENEMY;
         switch (actionType)
         {
             case ActionType.RUN_FORWARD:
-                if (characterType == CharacterType.ENEMY)
+                if (!isEnemy)
                 {
-                    soundName = owner + "_run";
+                    return;
                 }
                 break;
             case ActionType.JUMP_START:
             case ActionType.RUSH:
             case ActionType.RELOAD_WARNING:
             case ActionType.DIED:
-                soundName = owner + "_" + actionType.ToString().ToLower();
                 break;
+            default:
+                return;
         }
-        if (soundName == null)
+        // Checked before any name is built, as the vehicles call this every frame.
+        if (isEnemy)
         {
-            return;
-        }
-        if (characterType == CharacterType.ENEMY)
-        {
-            if (lastEnemySound[(int)enemyType] == soundName)
+            if (lastEnemyAction[(int)enemyType] == actionType)
             {
                 return;
             }
-            lastEnemySound[(int)enemyType] = soundName;
+            lastEnemyAction[(int)enemyType] = actionType;
         }
-        MasterAudio.PlaySound(soundName);
+        string owner = isEnemy ? enemyType.ToString().ToLower().Replace("_enemy", "") : characterType.ToString().ToLower();
+        string action = actionType == ActionType.RUN_FORWARD ? "run" : actionType.ToString().ToLower();
+        MasterAudio.PlaySound(owner + "_" + action);
     }
 }

@@ -91,11 +91,13 @@ public class BulletBase : MonoBehaviour
             foreach (Collider inside in Physics.OverlapSphere(start, 0f))
             {
                 CharacterEntity character = inside.GetComponent<CharacterEntity>();
-                if (IsTarget(character) && mPenetration && radius == 0)
+                if (!IsTarget(character))
+                    continue;
+                if (mPenetration && radius == 0)
                 {
                     Hit(character, start);
                 }
-                else if (IsTarget(character))
+                else
                 {
                     distance = 0;
                     stopper = character;

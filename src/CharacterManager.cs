@@ -21,17 +21,10 @@ public class CharacterManager : MonoBehaviour
 
     /// <summary>
     /// Map object prefabs under Prefabs/Object/, one entry per share of the draws: fences and barrels
-    /// are met most, towers least. The index picks the object name from MAP_OBJECT_NAMES.
+    /// are met most, towers least.
     /// </summary>
     private static readonly string[] MAP_OBJECT_PREFABS = { "FenceEntity", "FenceEntity", "FenceEntity", "OilEntity",
         "OilEntity", "Prison", "Prison", "HpItem", "HpItem", "LevelUpItem", "Tower" };
-
-    /// <summary>
-    /// Enemies and the player test these names on collision ("Fence", "Oil", "Tower"), so a spawned
-    /// object drops the name the copy was given.
-    /// </summary>
-    private static readonly string[] MAP_OBJECT_NAMES = { "Fence", "Fence", "Fence", "Oil",
-        "Oil", "Prison", "Prison", "HpItem", "HpItem", "LevelUpItem", "Tower" };
 
     private BetterList<BaseEnemy> listEnemies;
     public BetterList<BaseEnemy> ListEnemies
@@ -121,7 +114,9 @@ public class CharacterManager : MonoBehaviour
     {
         int index = Random.Range(0, MAP_OBJECT_PREFABS.Length);
         GameObject go = Instantiate(MyPrefabManager.GetObjectPrefabPath(MAP_OBJECT_PREFABS[index])) as GameObject;
-        go.name = MAP_OBJECT_NAMES[index];
+        // Enemies and the player test these names on collision ("Fence", "Oil", "Tower"), so the
+        // copy drops its "(Clone)" and the prefab's "Entity".
+        go.name = MAP_OBJECT_PREFABS[index].Replace("Entity", "");
         go.transform.parent = transform;
         Vector3 cameraPosition = GameManager.Instance.gameCamera.transform.localPosition;
         BaseItem item = go.GetComponent<BaseItem>();
@@ -152,7 +147,7 @@ public class CharacterManager : MonoBehaviour
             GameObject go = listMapObjects[i];
             if (go == null)
             {
-                listMapObjects.Remove(go);
+                listMapObjects.RemoveAt(i);
             }
             else if (go.transform.position.x < leftBound)
             {
@@ -164,7 +159,7 @@ public class CharacterManager : MonoBehaviour
                     listEnemies.Remove(towerEnemy.GetComponent<BaseEnemy>());
                     MapManager.Instance.ListObstructions.Remove(towerEnemy);
                 }
-                listMapObjects.Remove(go);
+                listMapObjects.RemoveAt(i);
                 Destroy(go);
             }
         }

@@ -11,8 +11,6 @@ using Xunit;
 /// </summary>
 public abstract class InRunTest : GameTest
 {
-	protected PlayerEntity_Scripts Player { get { return CharacterManager.Instance.player; } }
-
 	protected void Run(params WeaponType[] weapons)
 	{
 		int[] slots = { 0, -1, -1, -1, -1 };

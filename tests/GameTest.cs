@@ -57,6 +57,14 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
+	/// The player of the running game scene.
+	/// </summary>
+	protected static PlayerEntity_Scripts Player
+	{
+		get { return CharacterManager.Instance.player; }
+	}
+
+	/// <summary>
 	/// The text of the active label of that name.
 	/// </summary>
 	protected static string Label(string name)

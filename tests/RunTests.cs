@@ -12,11 +12,6 @@ public class RunTests : GameTest
 	/// </summary>
 	const float PlayScale = 0.55f;
 
-	static PlayerEntity_Scripts Player
-	{
-		get { return CharacterManager.Instance.player; }
-	}
-
 	/// <summary>
 	/// Frames of 1/60 s that pass the given seconds of game time in a run.
 	/// </summary>

@@ -82,7 +82,7 @@ namespace Holoville.HOTween
 			{
 				mElapsed += delta;
 				float t = mDuration > 0f ? Mathf.Clamp01(mElapsed / mDuration) : 1f;
-				Value = mFrom + (mParms.endValue - mFrom) * t;
+				Value = Mathf.Lerp(mFrom, mParms.endValue, t);
 				return t >= 1f;
 			}
 

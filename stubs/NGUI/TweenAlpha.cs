@@ -26,7 +26,7 @@ public class TweenAlpha : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = Lerp(from, to, factor);
+		value = Mathf.Lerp(from, to, factor);
 	}
 
 	/// <summary>

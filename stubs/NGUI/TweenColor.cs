@@ -10,8 +10,8 @@ public class TweenColor : UITweener
 	{
 		UIWidget widget = GetComponent<UIWidget>();
 		if (widget == null) return;
-		widget.color = new Color(Lerp(from.r, to.r, factor), Lerp(from.g, to.g, factor),
-			Lerp(from.b, to.b, factor), Lerp(from.a, to.a, factor));
+		widget.color = new Color(Mathf.Lerp(from.r, to.r, factor), Mathf.Lerp(from.g, to.g, factor),
+			Mathf.Lerp(from.b, to.b, factor), Mathf.Lerp(from.a, to.a, factor));
 	}
 
 	/// <summary>

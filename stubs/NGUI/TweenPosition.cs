@@ -8,6 +8,6 @@ public class TweenPosition : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		transform.localPosition = new Vector3(Lerp(from.x, to.x, factor), Lerp(from.y, to.y, factor), Lerp(from.z, to.z, factor));
+		transform.localPosition = new Vector3(Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor));
 	}
 }

@@ -8,6 +8,6 @@ public class TweenScale : UITweener
 
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		transform.localScale = new Vector3(Lerp(from.x, to.x, factor), Lerp(from.y, to.y, factor), Lerp(from.z, to.z, factor));
+		transform.localScale = new Vector3(Mathf.Lerp(from.x, to.x, factor), Mathf.Lerp(from.y, to.y, factor), Mathf.Lerp(from.z, to.z, factor));
 	}
 }

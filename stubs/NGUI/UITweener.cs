@@ -115,9 +115,4 @@ public abstract class UITweener : MonoBehaviour
 		comp.enabled = true;
 		return comp;
 	}
-
-	protected static float Lerp(float from, float to, float factor)
-	{
-		return from + (to - from) * factor;
-	}
 }

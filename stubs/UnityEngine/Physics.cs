@@ -42,11 +42,12 @@ namespace UnityEngine
             {
                 bodies[i] = solids[i].attachedRigidbody;
                 moving[i] = bodies[i] != null && !bodies[i].isKinematic;
-                solids[i].GetBox(out mins[i], out maxs[i]);
+                if (!moving[i])
+                    solids[i].GetBox(out mins[i], out maxs[i]);
             }
 
-            // Moving bodies rest on (and are blocked by) colliders without a moving body. Each box
-            // is read again first, as pushing out an earlier collider may have moved its body.
+            // Moving bodies rest on (and are blocked by) colliders without a moving body. A moving
+            // box is read just before, as pushing out an earlier collider may have moved its body.
             for (int i = 0; i < count; i++)
             {
                 if (!moving[i])
