@@ -71,19 +71,22 @@ public static class GameSetup
 
 	/// <summary>
 	/// The audio set-up: every sound group AudioManager plays (effects, weapons, explosions, the
-	/// characters' actions) is on the "Shot" bus, whose volume the effect sliders set.
+	/// characters' actions) is on the "Shot" bus, whose volume the effect sliders set. The vehicles'
+	/// engine and death sounds (a second long) don't start again while they still sound.
 	/// </summary>
 	static void RouteSounds()
 	{
 		List<string> groups = new List<string> { "bullet_hit" };
 		foreach (SoundEffectType effect in Enum.GetValues(typeof(SoundEffectType))) groups.Add(effect.ToString().ToLower());
 		foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
-			foreach (string use in new[] { "_shot", "_reload", "_explode" }) groups.Add(weapon.ToString().ToLower() + use);
+			foreach (string use in new[] { "_shot", "_reload", "_explode" }) groups.Add(AudioManager.WeaponSoundName(weapon) + use);
 		List<string> owners = new List<string> { "player" };
 		foreach (EnemyType enemy in Enum.GetValues(typeof(EnemyType))) owners.Add(enemy.ToString().ToLower().Replace("_enemy", ""));
 		foreach (string owner in owners)
 			foreach (string action in new[] { "_run", "_jump_start", "_rush", "_reload_warning", "_died" }) groups.Add(owner + action);
 		foreach (string group in groups) MasterAudio.RouteGroupToBus(group, "Shot");
+		foreach (string vehicle in new[] { "tank", "robot", "motobike" })
+			foreach (string action in new[] { "_run", "_died" }) MasterAudio.LimitGroupRetrigger(vehicle + action, 1f);
 	}
 
 	#region Building blocks

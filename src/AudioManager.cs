@@ -15,13 +15,6 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public bool IsStartGame { get; set; }
 
-    /// <summary>
-    /// Action of the last sound per enemy type (IDLE, which has none, before the first). Vehicles
-    /// ask for their sound every frame while on screen, so a sound plays again only after another
-    /// sound of that type came between.
-    /// </summary>
-    private ActionType[] lastEnemyAction = new ActionType[System.Enum.GetValues(typeof(EnemyType)).Length];
-
     void Awake()
     {
         // The title scene holding this object may load again; the first one stays.
@@ -47,12 +40,12 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void PlayWeaponAttackSound(WeaponType weaponType)
     {
-        MasterAudio.PlaySound(weaponType.ToString().ToLower() + "_shot");
+        MasterAudio.PlaySound(WeaponSoundName(weaponType) + "_shot");
     }
 
     public void PlayReloadSound(WeaponType weaponType)
     {
-        MasterAudio.PlaySound(weaponType.ToString().ToLower() + "_reload");
+        MasterAudio.PlaySound(WeaponSoundName(weaponType) + "_reload");
     }
 
     /// <summary>
@@ -61,7 +54,16 @@ public class AudioManager : MonoBehaviour
     /// </summary>
     public void PlayExplodeSound(WeaponType weaponType)
     {
-        MasterAudio.PlaySound(weaponType.ToString().ToLower() + "_explode");
+        MasterAudio.PlaySound(WeaponSoundName(weaponType) + "_explode");
+    }
+
+    /// <summary>
+    /// A weapon's sound name, its type in lower case. TANK_ROCKET shares its value with WEAPON_MAX,
+    /// the name ToString gives for it, so the tank's rocket is named here.
+    /// </summary>
+    public static string WeaponSoundName(WeaponType weaponType)
+    {
+        return weaponType == WeaponType.TANK_ROCKET ? "tank_rocket" : weaponType.ToString().ToLower();
     }
 
     /// <summary>
@@ -74,8 +76,9 @@ public class AudioManager : MonoBehaviour
 
     /// <summary>
     /// The player calls this when its action changes; the tank, robot and motobike call it every
-    /// frame while on screen. Only running (their engines), the player's jump, rush and reload
-    /// warning, and dying have sounds.
+    /// frame while on screen, and their sound groups' retrigger limit in the audio set-up keeps a
+    /// sound from starting again while it still sounds. Only running (their engines), the player's
+    /// jump, rush and reload warning, and dying have sounds.
     /// </summary>
     public void PlayActionSound(CharacterType characterType, EnemyType enemyType, ActionType actionType)
     {
@@ -95,15 +98,6 @@ public class AudioManager : MonoBehaviour
                 break;
             default:
                 return;
-        }
-        // Checked before any name is built, as the vehicles call this every frame.
-        if (isEnemy)
-        {
-            if (lastEnemyAction[(int)enemyType] == actionType)
-            {
-                return;
-            }
-            lastEnemyAction[(int)enemyType] = actionType;
         }
         string owner = isEnemy ? enemyType.ToString().ToLower().Replace("_enemy", "") : characterType.ToString().ToLower();
         string action = actionType == ActionType.RUN_FORWARD ? "run" : actionType.ToString().ToLower();

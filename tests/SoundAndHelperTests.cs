@@ -38,11 +38,43 @@ public class SoundAndHelperTests : InRunTest
 			Assert.Contains("play " + effect.ToString().ToLower() + " vol", all);
 		foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
 			foreach (string use in new[] { "_shot", "_reload", "_explode" })
-				Assert.Contains("play " + weapon.ToString().ToLower() + use + " vol", all);
+				Assert.Contains("play " + (weapon == WeaponType.TANK_ROCKET ? "tank_rocket" : weapon.ToString().ToLower()) + use + " vol", all);
 		Assert.Contains("play bullet_hit vol", all);
 		Assert.Single(Regex.Matches(all, "play tank_run vol"));
 		Assert.Contains("play player_jump_start vol", all);
 		Assert.DoesNotContain("play player_run", all);
+	}
+
+	// Vehicles ask for their sound every frame while on screen; a group's retrigger limit holds the
+	// sound while it still sounds (a second). A tank that came after another left alive is heard,
+	// two robots on screen, one dying, don't swap sounds every frame, and the tank fires its rocket
+	// under its own name.
+	[Fact]
+	public void VehiclesAreHeardEachWithoutASoundEveryFrame()
+	{
+		Run(WeaponType.PISTOL);
+		TankEnemy first = Spawn<TankEnemy>("TankEnemy", 0);
+		PlaceAhead(first, 55);
+		Assert.Contains("play tank_run vol", Output(() => Host.Frames(60)));
+		first.transform.position = first.NearestIdlePosition = Player.transform.position - new Vector3(80, 0, 0);
+		Host.Frames(1);
+		TankEnemy second = Spawn<TankEnemy>("TankEnemy", 0);
+		PlaceAhead(second, 55);
+		second.TimeToNextShoot = 0;
+		string tank = Output(() => Host.Frames(300));
+		Assert.Contains("play tank_run vol", tank);
+		Assert.Contains("play tank_rocket_shot vol", tank);
+		second.transform.position = second.NearestIdlePosition = Player.transform.position - new Vector3(80, 0, 0);
+		RobotEnemy dying = Spawn<RobotEnemy>("RobotEnemy", 0), running = Spawn<RobotEnemy>("RobotEnemy", 0);
+		PlaceAhead(dying, 12);
+		PlaceAhead(running, 60);
+		dying.TimeToNextShoot = float.MaxValue;
+		Host.Frames(10);
+		dying.GetShootAtContact(dying.MaxHP * 10, dying.transform.localPosition);
+		string robots = Output(() => Host.Frames(20));
+		Assert.Equal(ActionType.RUN_FORWARD, running.CurrentActionType);
+		Assert.Single(Regex.Matches(robots, "play robot_died vol"));
+		Assert.True(Regex.Matches(robots, "play robot_run vol").Count <= 1);
 	}
 
 	// Job 19: the helper components on objects of their own, as a scene would hold them.

@@ -1,6 +1,6 @@
 // Stand-in for Master Audio (the MasterAudio sound manager). There is no sound device, so it
 // prints what it is asked to play or stop, with the volume it would play at, and keeps the bus
-// volumes and the playlist master volume. The scripts reach it both with and without
+// volumes, the playlist master volume and each group's time-based retrigger limit. The scripts reach it both with and without
 // "using DarkTonic.MasterAudio;", so the class stays in the global namespace and only its bus type
 // lives in that namespace.
 using System.Globalization;
@@ -12,6 +12,8 @@ public static class MasterAudio
 {
 	static Dictionary<string, GroupBus> sBuses = new Dictionary<string, GroupBus>();
 	static Dictionary<string, string> sGroupBuses = new Dictionary<string, string>();
+	static Dictionary<string, float> sMinimumTimeBetween = new Dictionary<string, float>();
+	static Dictionary<string, float> sLastPlayed = new Dictionary<string, float>();
 	static float sPlaylistMasterVolume = 1f;
 
 	/// <summary>
@@ -50,8 +52,25 @@ public static class MasterAudio
 		sGroupBuses[sType] = busName;
 	}
 
+	/// <summary>
+	/// A group's time-based retrigger limit, as the scene's audio set-up gives it (for the host): the
+	/// group does not play again until that many seconds of game time after it last started.
+	/// </summary>
+	public static void LimitGroupRetrigger(string sType, float minimumTimeBetween)
+	{
+		sMinimumTimeBetween[sType] = minimumTimeBetween;
+	}
+
 	public static void PlaySound(string sType)
 	{
+		float minimum, last;
+		// A start later than the time now was in an earlier game (the host's time began again).
+		if (sMinimumTimeBetween.TryGetValue(sType, out minimum) && sLastPlayed.TryGetValue(sType, out last)
+			&& Time.time >= last && Time.time - last < minimum)
+		{
+			return;
+		}
+		sLastPlayed[sType] = Time.time;
 		string busName;
 		float volume = 1f;
 		string busText = "";
