@@ -10,9 +10,9 @@ using UnityEngine;
 public static class GameSetup
 {
 	/// <summary>
-	/// Layer of the enemies: neither "Default" (the ground a fence settles on) nor "Player".
+	/// Layers of the player and the enemies; the ground a fence settles on is on "Default".
 	/// </summary>
-	const int EnemyLayer = 9;
+	const int PlayerLayer = 8, EnemyLayer = 9;
 
 	static readonly Dictionary<WeaponType, Type> WeaponScripts = new Dictionary<WeaponType, Type> {
 		{ WeaponType.PISTOL, typeof(Pistol) }, { WeaponType.BOW, typeof(Bow) }, { WeaponType.SHOTGUN, typeof(ShotGun) },
@@ -26,7 +26,11 @@ public static class GameSetup
 
 	public static void Register()
 	{
+		LayerMask.SetLayerName(PlayerLayer, "Player");
 		LayerMask.SetLayerName(EnemyLayer, "Enemy");
+		// The clips the scripts hold as a pose loop: none of them is waited for through
+		// AnimationCompleted or IsPlaying. "ReloadWarning" ends, as the player's IDLE state waits for it.
+		tk2dSpriteAnimator.LoopingClips.UnionWith(new[] { "Idle", "Run", "RunBack", "Rush", "AvoidUp", "AvoidDown", "Move" });
 		// The project's physics setting: enemies, barrels and items, slowed by their drag, land
 		// within seconds of being dropped beside the camera, and a jump is over in about a second.
 		Physics.gravity = new Vector3(0, -100, 0);

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (math/physics): UnityEngine.LayerMask, layer names. The host
-// names layers with SetLayerName (not Unity API); 0 "Default" and 8 "Player" are preset.
+// names layers with SetLayerName (not Unity API); 0 "Default", Unity's own layer, is preset.
 namespace UnityEngine
 {
     public struct LayerMask
@@ -12,7 +12,6 @@ namespace UnityEngine
             for (int i = 0; i < names.Length; i++)
                 names[i] = "";
             names[0] = "Default";
-            names[8] = "Player";
             return names;
         }
 

@@ -1,6 +1,6 @@
 // Stand-in for 2D Toolkit (tk2dSpriteAnimator, tk2dSpriteAnimationClip): the art is missing, so a
-// clip is a blank placeholder. The pose clips (idle, run, ...) loop until another clip plays; every
-// other clip ends after ClipLength seconds of game time and fires AnimationCompleted.
+// clip is a blank placeholder. The clips the host names as looping play until another clip plays;
+// every other clip ends after ClipLength seconds of game time and fires AnimationCompleted.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,11 +18,10 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	/// </summary>
 	public const float ClipLength = 0.3f;
 
-	// Clips the scripts hold as a pose: none of them is waited for through AnimationCompleted or
-	// IsPlaying. "ReloadWarning" ends, as the player's IDLE state waits for it to finish.
-	static readonly HashSet<string> sLoopingClips = new HashSet<string> {
-		"Idle", "Run", "RunBack", "Rush", "AvoidUp", "AvoidDown", "Move"
-	};
+	/// <summary>
+	/// Names of the clips whose wrap mode is Loop in the prefabs' clip libraries (for the host).
+	/// </summary>
+	public static readonly HashSet<string> LoopingClips = new HashSet<string>();
 
 	public Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip> AnimationCompleted;
 
@@ -36,7 +35,7 @@ public class tk2dSpriteAnimator : MonoBehaviour
 	public void Play(string name)
 	{
 		if (mPlaying && mClip.name == name) return;
-		mClip = new tk2dSpriteAnimationClip { name = name, loop = sLoopingClips.Contains(name) };
+		mClip = new tk2dSpriteAnimationClip { name = name, loop = LoopingClips.Contains(name) };
 		mTime = 0f;
 		mPlaying = true;
 	}
