@@ -325,9 +325,10 @@ public static class GameSetup
 	{
 		Playlists();
 		GameObject ground = Obj("MeshPiece", null, typeof(BoxCollider));
-		// One flat piece, its top at y 0, from well behind the start line to far beyond any run.
+		// One flat piece, its top at y 0, from well behind the start line to far beyond any run, and
+		// deep enough to hold what MapManager places at the camera's depth (z -10): the friends' cages.
 		ground.transform.position = new Vector3(499000, -5, 0);
-		ground.GetComponent<BoxCollider>().size = new Vector3(1002000, 10, 10);
+		ground.GetComponent<BoxCollider>().size = new Vector3(1002000, 10, 30);
 
 		GameManager game = Inactive(Obj("GameManager", null)).AddComponent<GameManager>();
 		game.gameCamera = Obj("GameCamera", game.gameObject, typeof(Camera)).GetComponent<Camera>();
@@ -652,6 +653,8 @@ public static class GameSetup
 	{
 		GameObject root = Obj("Prison", parent);
 		GameObject cage = Solid(Obj("Cage", root, typeof(Prison), typeof(tk2dSprite), typeof(TweenAlphaTk2d)), 2, 4, 0);
+		// Deep enough that a friend's cage at the camera's depth (z -10) meets the player at z 0.
+		cage.GetComponent<BoxCollider>().size = new Vector3(2, 4, 21);
 		cage.transform.localPosition = new Vector3(2, 0, 0);
 		Prison prison = cage.GetComponent<Prison>();
 		prison.alphaEffect = cage.GetComponent<TweenAlphaTk2d>();

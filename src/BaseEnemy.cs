@@ -548,7 +548,7 @@ public class BaseEnemy : CharacterEntity
 	private void CreateCoin (int money)
 	{
 		GameObject go = Instantiate (iconCoin) as GameObject;
-		go.transform.localPosition = MyTransform.localPosition;
+		go.transform.position = MyTransform.position;
 		go.GetComponent<CoinEntity>().Money = money;
 		go.SetActive (true);
 	}

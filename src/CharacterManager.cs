@@ -108,7 +108,9 @@ public class CharacterManager : MonoBehaviour
 
     /// <summary>
     /// Ground objects drop in where the enemies do, 85 units right of the camera; items float down on
-    /// their parachutes from above the view. Fences, barrels and towers set themselves up in OnEnable.
+    /// their parachutes from above the view for about 4 s, in which a running player covers about 90
+    /// units, so they drop 75 to 100 units ahead to land where he arrives. Fences, barrels and towers
+    /// set themselves up in OnEnable.
     /// </summary>
     private void SpawnMapObject()
     {
@@ -122,7 +124,7 @@ public class CharacterManager : MonoBehaviour
         BaseItem item = go.GetComponent<BaseItem>();
         if (item != null)
         {
-            go.transform.localPosition = new Vector3(cameraPosition.x + Random.Range(20f, 60f), cameraPosition.y + 30, go.transform.localPosition.z);
+            go.transform.localPosition = new Vector3(cameraPosition.x + Random.Range(75f, 100f), cameraPosition.y + 30, go.transform.localPosition.z);
             go.SetActive(true);
             item.Init(transform);
         }

@@ -148,4 +148,62 @@ public class MapTests : InRunTest
 		Host.Frames((int)(10 / Time.timeScale / Host.FrameTime) + 10);
 		Assert.False(Player.IsFeverTime);
 	}
+
+	// Job 13 (friends' cages): a friend's marker puts the cage at the camera's depth where the
+	// friend's best distance lies; the running player opens it there and the friend follows.
+	[Fact]
+	public void AFriendsCageOpensAtTheirDistance()
+	{
+		SignIn("me", "f1", "Ann", 15, "me", "Me", 25);
+		OpenMenu();
+		Assert.True(Host.Click("BtnLoginFB"));
+		Host.Frames(30);
+		Assert.True(Host.Click("BtnPlay"));
+		Host.Frames(120);
+		Host.Joystick(1, 0);
+		int opened = -1;
+		for (int i = 0; i < 200 && opened < 0; i++)
+			if (Output(() => Host.Frames(10)).Contains("play open_jail")) opened = GameManager.Instance.GetDistance();
+		Assert.InRange(opened, 15, 17);
+		Hostage ann = (Hostage)CharacterManager.Instance.ListHostage[0];
+		Assert.Equal("Ann", ann.lbName.text);
+		float x = ann.transform.position.x;
+		Host.Frames(60);
+		Assert.True(ann.transform.position.x > x + 10);
+		Assert.InRange(ann.transform.position.y, 0, 5);
+	}
+
+	// Job 13 (items while running): the run drops an item (with this seed an HP item comes first,
+	// at 12 m) high ahead; it lands where the running player arrives, who picks it up.
+	[Fact]
+	public void ARunningPlayerPicksUpTheItemsThatDrop()
+	{
+		Run(WeaponType.PISTOL);
+		UnityEngine.Random.seed = 6;
+		Host.Joystick(1, 0);
+		string sounds = Output(() => { for (int i = 0; i < 150 && UnityEngine.Object.FindObjectsOfType<HpItem>().Length == 0; i++) Host.Frames(10); });
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<HpItem>());
+		Assert.DoesNotContain("play item", sounds);
+		Assert.Contains("play item", Output(() => Host.Frames(700)));
+	}
+
+	// Job 13 (the tower's gunner): its coin appears where it died up on the tower, not at its
+	// local position read as a world one, and is collected as the player runs on to the gift box.
+	[Fact]
+	public void TheTowerGunnersCoinDropsWhereItDied()
+	{
+		SaveManager.MyProfile.SetLevel(30, WeaponType.ROCKET);
+		Run(WeaponType.ROCKET);
+		GameObject tower = Drop("Tower", "Tower", 40, 5);
+		Host.Frames(60);
+		TapAt(tower.transform.position);
+		// The tower itself leaves a coin of 0 as it falls; the gunner's is the one with money.
+		Func<CoinEntity> gunnersCoin = () => UnityEngine.Object.FindObjectsOfType<CoinEntity>().FirstOrDefault(c => c.Money > 0);
+		for (int i = 0; i < 120 && gunnersCoin() == null; i++) Host.Frames(1);
+		CoinEntity coin = gunnersCoin();
+		Assert.Equal(tower.transform.position.x, coin.transform.position.x, 0);
+		Host.Joystick(1, 0);
+		Host.Frames(200);
+		Assert.Equal(2 * 1000 + coin.Money, GameManager.Instance.Money);
+	}
 }
