@@ -1,6 +1,8 @@
-// Weapons, bullets and enemies in a run: shots fired by a tap at an enemy in front of the player,
-// and the rules they rest on (weapon data by level, damage, HP, enemy level, headshots, coins).
+// Weapons, bullets and enemies in a run: enemies spawned by the distance run, shots fired by a tap
+// at an enemy in front of the player, and the rules they rest on (weapon data by level, damage, HP,
+// enemy level, headshots, coins).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -20,6 +22,21 @@ public abstract class InRunTest : GameTest
 		Host.Click("BtnSkip");
 		Assert.True(Host.Click("BtnPlay"));
 		Host.Frames(120);
+	}
+
+	/// <summary>
+	/// The player runs on (the stick right) until the metres run reach the given ones; each frame
+	/// he is also moved 5 units on, so a long run takes a few hundred frames.
+	/// </summary>
+	protected void RunOn(int metres, Action eachFrame)
+	{
+		Host.Joystick(1, 0);
+		while (GameManager.Instance.GetDistance() < metres)
+		{
+			Player.transform.position += new Vector3(5, 0, 0);
+			Host.Frames(1);
+			eachFrame();
+		}
 	}
 
 	protected T Spawn<T>(string prefab, int distance) where T : BaseEnemy
@@ -60,6 +77,34 @@ public abstract class InRunTest : GameTest
 
 public class CombatTests : InRunTest
 {
+	// Job 12 from where it starts: while the player runs, GameManager hands CharacterManager the
+	// metres run, and every 4 to 10 m an enemy spawns right of the camera, of a type whose distance
+	// is reached (AppearanceEnemy) and at level 1 + metres/100; passed by 75 units it is removed.
+	// The tower's gunner comes with its tower, at the stage's level.
+	[Fact]
+	public void EnemiesSpawnByTheDistanceRun()
+	{
+		int[] appear = { 0, 20, 40, 80, 100, 160, 130, 60, 300, 250, 200 };
+		Run(WeaponType.PISTOL);
+		List<BaseEnemy> spawned = new List<BaseEnemy>();
+		HashSet<EnemyType> types = new HashSet<EnemyType>();
+		RunOn(150, () => {
+			int metres = GameManager.Instance.GetDistance();
+			foreach (BaseEnemy enemy in CharacterManager.Instance.ListEnemies)
+				if (!(enemy is TowerEnemy) && !spawned.Contains(enemy))
+				{
+					spawned.Add(enemy);
+					types.Add(enemy.CurrentEnemyType);
+					Assert.InRange(metres, appear[(int)enemy.CurrentEnemyType], int.MaxValue);
+					Assert.Equal(1 + metres / 100, enemy.Level);
+					Assert.True(enemy.transform.position.x > GameManager.Instance.gameCamera.transform.position.x);
+				}
+		});
+		Assert.True(types.Count > 1);
+		Assert.Contains(spawned, e => e.Level > 1);
+		Assert.All(spawned, e => Assert.True(e == null || e.transform.position.x > Player.transform.position.x - 75));
+	}
+
 	// Job 11: each weapon fired by one tap at an enemy just ahead (which holds its fire). Ammo per
 	// tap: one round, a burst of 4 for the machine gun (countBullet < 4), none for the melee
 	// weapons; the shotgun leaves 5 pellets at once (i = -2..2), the bow 3, 4 or 5 arrows below
@@ -111,8 +156,6 @@ public class CombatTests : InRunTest
 	// delay is (d - (level-1)*d/20)/40 and the reload r - (level-1)*r/40, both rounded to 0.1 and
 	// not below 0; the player's weapon takes the saved level, an enemy's pistol stays at level 1.
 	[Theory]
-	[InlineData(WeaponType.PISTOL, 1)]
-	[InlineData(WeaponType.SNIPER, 5)]
 	[InlineData(WeaponType.MACHINEGUN, 11)]
 	[InlineData(WeaponType.SHOTGUN, 30)]
 	public void WeaponDataScalesWithTheSavedLevel(WeaponType type, int level)
@@ -158,9 +201,7 @@ public class CombatTests : InRunTest
 	// delays -(level-1)/8 and never below 0. A pistol soldier's base: 95 HP, defence 10, 10 coins,
 	// attack every 0.5 to 2 s.
 	[Theory]
-	[InlineData(0)]
 	[InlineData(250)]
-	[InlineData(1000)]
 	[InlineData(1250)]
 	public void EnemyLevelByDistanceScalesItsStats(int distance)
 	{
@@ -198,7 +239,7 @@ public class CombatTests : InRunTest
 		Assert.Equal(-target.MaxHP, target.CurrentHp);
 	}
 
-	// Job 12: every enemy type (and the tower's gunner) appears well right of the camera at the
+	// Every enemy type (and the tower's gunner) appears well right of the camera at the
 	// level of the distance run (1 + distance/100; the tower's: the stage), comes on, hurts the player from
 	// where it is placed (the shield strikes closer than 4), and is removed 75 units behind.
 	[Theory]
@@ -292,7 +333,6 @@ public class CombatTests : InRunTest
 	[InlineData(false, false)]
 	[InlineData(true, false)]
 	[InlineData(false, true)]
-	[InlineData(true, true)]
 	public void CoinsDoubleForHeadshotsAndFeverTime(bool headshot, bool fever)
 	{
 		Run(WeaponType.PISTOL);

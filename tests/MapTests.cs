@@ -1,5 +1,6 @@
 // Map objects met on the run: obstructions, items, coins, prisons and the friends' score markers.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -27,7 +28,30 @@ public class MapTests : InRunTest
 		return coins.Length > 0 ? coins[0] : null;
 	}
 
-	// Job 13 (obstructions): a fence, an oil barrel or a tower holds the running player; a rocket
+	// Job 13 from where it starts: while the player runs, CharacterManager drops a map object from
+	// 12 m on, every 12 to 25 m, ahead of him (fences, barrels, prisons and towers on the ground
+	// right of the view, HP and level-up items from above), and removes what lies 100 units
+	// behind the camera.
+	[Fact]
+	public void MapObjectsComeAheadAndGoWhenPassed()
+	{
+		string[] names = { "Fence", "Oil", "Prison", "Tower", "HpItem", "LevelUpItem" };
+		Run(WeaponType.PISTOL);
+		List<GameObject> objects = new List<GameObject>();
+		RunOn(150, () => {
+			foreach (Transform child in CharacterManager.Instance.transform)
+				if (Array.IndexOf(names, child.name) >= 0 && !objects.Contains(child.gameObject))
+				{
+					objects.Add(child.gameObject);
+					Assert.True(child.position.x > Player.transform.position.x);
+				}
+		});
+		Assert.NotEmpty(objects);
+		float camera = GameManager.Instance.gameCamera.transform.position.x;
+		Assert.All(objects, o => Assert.True(o == null || o.transform.position.x >= camera - 100));
+	}
+
+	// Obstructions: a fence, an oil barrel or a tower holds the running player; a rocket
 	// breaks it and the way is free. The barrel blows up what stands by it (its attack 500 by the
 	// rule attack/2 - defence/4), the tower raises the stage and drops a gift box worth
 	// LevelStage * 1000 coins to the player who runs into it.
@@ -69,7 +93,7 @@ public class MapTests : InRunTest
 		}
 	}
 
-	// Job 13 (items and coins): an HP item falling on the player restores 25, 50 or 100% of the
+	// Items and coins: an HP item falling on the player restores 25, 50 or 100% of the
 	// maximum; a level-up item raises the weapon's level in the profile and in hand; a killed
 	// enemy's coin is picked up by running into it and shows in the coin counter.
 	[Fact]
@@ -94,7 +118,7 @@ public class MapTests : InRunTest
 		Assert.Contains("TxtCoin: " + value, Host.ScreenText());
 	}
 
-	// Job 13 (prison): running into a cage frees its hostage (the jail sound, 20% of the player's
+	// Prison: running into a cage frees its hostage (the jail sound, 20% of the player's
 	// HP back), who follows the player, shoots the enemies and, beaten, runs home.
 	[Fact]
 	public void PrisonFreesAHostageWhoFightsAndGoesHome()
@@ -124,7 +148,7 @@ public class MapTests : InRunTest
 		Assert.True(hostage.transform.position.x < x);
 	}
 
-	// Job 13 (score markers): signed in, the friends' and the own best distances ride in as
+	// Score markers: signed in, the friends' and the own best distances ride in as
 	// markers with name and "Nm"; passing the own marker shows the new-record popup with its
 	// sound and starts fever time, which ends 10 s later.
 	[Fact]

@@ -142,6 +142,11 @@ public class MenuTests : GameTest
 		Assert.Equal(Util.HexToColor(ColorFilterDataTemp.COLOR_FILTER[2]), SaveManager.MySettings.ColorFilter);
 		Assert.Equal(0.2f, SaveManager.MySettings.VolumeEffect);
 		Assert.Equal(0.7f, SaveManager.MySettings.VolumeMusic);
+
+		// Reset deletes every key and shows the default volumes again.
+		Host.Click("BtnSetting");
+		Host.Click("BtnReset");
+		Assert.Equal(1f, Host.Find("SliderMusic").GetComponent<UISlider>().value);
 	}
 
 	[Fact]

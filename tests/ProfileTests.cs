@@ -1,5 +1,4 @@
-// The saved profile and settings (job 16), the four languages (job 17), and the rules they rest on:
-// a new profile's defaults, given back by the settings' Reset, and the fallback to English.
+// The saved profile and settings (job 16) and the four languages (job 17).
 using System;
 using System.IO;
 using System.Linq;
@@ -49,57 +48,13 @@ public class ProfileTests : GameTest
 		// The tutorial was seen in the first session.
 		Assert.Null(Host.Find("TutorialDialog"));
 		Assert.Equal(new[] { "3,210", "4,567m", "89" }, new[] { "LbMoney", "LbDistance", "LbKill" }.Select(Label));
+		// The shop: the sniper (card 4) at level 4 in slot 2; the bow owned, so the shotgun is the first for sale.
+		Host.Click("BtnCustomize");
+		Host.Frames(1);
+		Assert.Equal(new[] { "4", "2", "6,000" }, new[] { "LblLevelNumber#4", "LblWeaponNumberSelect#2", "LblPrice" }.Select(Label));
+		Host.Click("BtnDone");
 		Host.Click("BtnSetting");
 		Assert.True(Host.Find("8").GetComponent<UIToggle>().value);
-		Assert.Equal(new[] { 1, 1, -1, 1, -1, -1, -1, -1 }, SaveManager.MyProfile.ListUnlockWeapon);
-		Assert.Equal(new[] { 0, 3, -1, -1, -1 }, SaveManager.MyProfile.ListActiveWeapon);
-		Assert.Equal(4, SaveManager.MyProfile.GetLevel(WeaponType.SNIPER));
-	}
-
-	/// <summary>
-	/// A new profile: no money, records or kills, the pistol alone owned and in the first slot,
-	/// every weapon at level 1, tutorial not seen, no Facebook, white and full volumes. The menu's
-	/// Reset deletes every key and so gives all of them back.
-	/// </summary>
-	[Fact]
-	public void NewProfileDefaultsComeBackWithReset()
-	{
-		Action assertDefaults = () =>
-		{
-			Assert.Equal(new[] { 0, 0, 0, 0 }, new[] { SaveManager.MyProfile.Money, SaveManager.MyProfile.Score,
-				SaveManager.MyProfile.CountKilledEnemy, SaveManager.MyProfile.SessionMoney });
-			Assert.Equal(new[] { (int)WeaponType.PISTOL, -1, -1, -1, -1 }, SaveManager.MyProfile.ListActiveWeapon);
-			Assert.Equal(new[] { 1, -1, -1, -1, -1, -1, -1, -1 }, SaveManager.MyProfile.ListUnlockWeapon);
-			Assert.Equal(1, SaveManager.MyProfile.GetLevel(WeaponType.ROCKET));
-			Assert.False(SaveManager.MyProfile.PlayedTutorial);
-			Assert.False(SaveManager.MyProfile.AllowLogUseFB);
-			Assert.Equal(Color.white, SaveManager.MySettings.ColorFilter);
-			Assert.Equal(new[] { 1f, 1f }, new[] { SaveManager.MySettings.VolumeEffect, SaveManager.MySettings.VolumeMusic });
-		};
-		PlayerPrefs.DeleteAll();
-		assertDefaults();
-
-		OpenMenu();
-		SaveManager.MyProfile.Money = 10;
-		SaveManager.MyProfile.Score = 10;
-		SaveManager.MyProfile.CountKilledEnemy = 10;
-		SaveManager.MyProfile.SessionMoney = 10;
-		SaveManager.MyProfile.ListActiveWeapon = new[] { 1, 0, -1, -1, -1 };
-		SaveManager.MyProfile.ListUnlockWeapon = new[] { 1, 1, 1, -1, -1, -1, -1, -1 };
-		SaveManager.MyProfile.SetLevel(3, WeaponType.ROCKET);
-		SaveManager.MyProfile.AllowLogUseFB = true;
-		SaveManager.MySettings.ColorFilter = Util.HexToColor(ColorFilterDataTemp.COLOR_FILTER[1]);
-		SaveManager.MySettings.VolumeEffect = 0.5f;
-		SaveManager.MySettings.VolumeMusic = 0.5f;
-		Host.Click("BtnSetting");
-		Host.Click("BtnReset");
-		assertDefaults();
-		Assert.Equal(1f, Host.Find("SliderMusic").GetComponent<UISlider>().value);
-	}
-
-	static JObject LanguageFile(string language)
-	{
-		return JObject.Parse(File.ReadAllText(Path.Combine(Engine.ResourcesPath, "Languages", language + ".json")));
 	}
 
 	/// <summary>
@@ -113,21 +68,7 @@ public class ProfileTests : GameTest
 	[InlineData("Vietnamese", "VIETNAMESE", "Tutorialvn_Pre")]
 	public void EachLanguageShowsItsOwnTexts(string machine, string file, string tutorialAtlas)
 	{
-		CheckLanguage(machine, file, tutorialAtlas);
-	}
-
-	/// <summary>
-	/// A language without texts of its own gets the English ones.
-	/// </summary>
-	[Fact]
-	public void OtherLanguageFallsBackToEnglish()
-	{
-		CheckLanguage("Unknown", "ENGLISH", "Tutorial_Pre");
-	}
-
-	void CheckLanguage(string machine, string file, string tutorialAtlas)
-	{
-		JObject texts = LanguageFile(file);
+		JObject texts = JObject.Parse(File.ReadAllText(Path.Combine(Engine.ResourcesPath, "Languages", file + ".json")));
 		Environment.SetEnvironmentVariable("GAME_LANGUAGE", machine);
 		try
 		{

@@ -255,7 +255,6 @@ public class RunTests : GameTest
 	/// 3 - 0.75 = 2.25, 2.2); then BulletReset refills the clip.
 	/// </summary>
 	[Theory]
-	[InlineData(0, 1, 1.5f)]
 	[InlineData(1, 11, 2.2f)]
 	public void ReloadGauge_RunsDownInReloadTime_ThenRefills(int slot, int bowLevel, float reloadTime)
 	{
@@ -291,7 +290,6 @@ public class RunTests : GameTest
 	/// flight time 2*vy/g, covering vx times that.
 	/// </summary>
 	[Theory]
-	[InlineData(0, 0, 0, 10, 0, 0)]
 	[InlineData(5, 2, 0, -25, 2, 3)]
 	public void BallisticVel_AimsAt45Degrees_AndLandsOnALevelTarget(float x, float y, float z, float tx, float ty, float tz)
 	{

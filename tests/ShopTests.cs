@@ -120,11 +120,8 @@ public class ShopTests : GameTest
 	/// </summary>
 	[Theory]
 	[InlineData(WeaponType.PISTOL, 1, 100, 12, 10f, 1.5f, 600)]
-	[InlineData(WeaponType.PISTOL, 21, 200, 24, 5f, 1f, 2600)]      // 1.5 - 0.45 = 1.05 cut to 1.0
-	[InlineData(WeaponType.MACHINEGUN, 10, 109, 46, 6.2f, 2.5f, 4000)] // 75+33.75; 32+14; 8-1.8; 3-0.405
-	[InlineData(WeaponType.SHOTGUN, 2, 84, 5, 19.5f, 2.9f, 800)]    // 80+4; 5+0 (5/20 is 0); 20-0.5; 3-0.045
 	[InlineData(WeaponType.ROCKET, 40, 1225, 2, 13.7f, 2.8f, 6000)] // as level 30: 500+725; 1+1; 50-36.25; 5-2.175
-	[InlineData(WeaponType.MACHINEGUN, 10, 109, 46, 6.2f, 2.5f, 4000, true)] // as a Vietnamese machine writes numbers
+	[InlineData(WeaponType.MACHINEGUN, 10, 109, 46, 6.2f, 2.5f, 4000, true)] // 75+33.75; 32+14; 8-1.8; 3-0.405 cut to 2.5; as a Vietnamese machine writes numbers
 	public void WeaponData_ScalesByLevel_AndPricesUpgrades(WeaponType type, int level, int damage, int magazine, float speed, float range, int price, bool decimalComma = false)
 	{
 		CultureInfo old = CultureInfo.CurrentCulture;

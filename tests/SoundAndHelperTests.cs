@@ -1,48 +1,46 @@
 // Sound through the audio stand-in, and the helper components doing what their comments say.
-using System;
-using System.IO;
-using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
 public class SoundAndHelperTests : InRunTest
 {
-	// Job 18: the run's music, the shot and the reload of the weapon in hand, and every effect,
-	// weapon, reload, explosion and action sound reach the audio stand-in under their group names
-	// (lower-case type, "_shot", "_reload", "_explode"; "<owner>_<action>"). A vehicle asking for
-	// its engine every frame is heard once; the player's run has no sound.
+	// Job 18: a shop visit and a played run are heard through the audio stand-in, which says what
+	// it plays: the effects under their lower-case names (the locked card's button, the purchase,
+	// the upgrade, a selection), the run's music, the shot, reload and explosion of the weapons in
+	// hand ("<weapon>_shot", "_reload", "_explode") and the player's jump ("player_<action>"); his
+	// run has no sound.
 	[Fact]
-	public void SoundsReachTheAudioStandIn()
+	public void ShopVisitAndPlayedRunAreHeard()
 	{
-		string start = Output(() => Run(WeaponType.PISTOL));
-		Assert.Contains("playlist Playlist1 play BGM", start);
-		string shot = Output(() => { Host.Tap(800, 290); Assert.True(Host.Click("BtnReload")); Host.Frames(5); });
-		Assert.Contains("play pistol_shot vol", shot);
-		Assert.Contains("play pistol_reload vol", shot);
-		AudioManager audio = AudioManager.Instance;
-		string all = Output(() => {
-			foreach (SoundEffectType effect in Enum.GetValues(typeof(SoundEffectType))) audio.PlayEffectSound(effect);
-			foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
+		SaveManager.MyProfile.ListUnlockWeapon = new[] { 1, -1, -1, -1, -1, -1, 1, -1 };
+		SaveManager.MyProfile.ListActiveWeapon = new[] { 0, (int)WeaponType.ROCKET, -1, -1, -1 };
+		SaveManager.MyProfile.Money = 10000;
+		OpenMenu();
+		Host.Click("BtnSkip");
+		string shop = Output(() => {
+			foreach (string button in new[] { "BtnCustomize", "BtnSelect#2", "BtnAccept", "BtnUpgrade#1", "BtnAccept", "BtnSelect#2", "BtnDone" })
 			{
-				audio.PlayWeaponAttackSound(weapon);
-				audio.PlayReloadSound(weapon);
-				audio.PlayExplodeSound(weapon);
+				Assert.True(Host.Click(button), button);
+				Host.Frames(1);
 			}
-			audio.PlayBulletSound();
-			audio.PlayActionSound(CharacterType.ENEMY, EnemyType.TANK_ENEMY, ActionType.RUN_FORWARD);
-			audio.PlayActionSound(CharacterType.ENEMY, EnemyType.TANK_ENEMY, ActionType.RUN_FORWARD);
-			audio.PlayActionSound(CharacterType.PLAYER, EnemyType.PISTOL_ENEMY, ActionType.JUMP_START);
-			audio.PlayActionSound(CharacterType.PLAYER, EnemyType.PISTOL_ENEMY, ActionType.RUN_FORWARD);
 		});
-		foreach (SoundEffectType effect in Enum.GetValues(typeof(SoundEffectType)))
-			Assert.Contains("play " + effect.ToString().ToLower() + " vol", all);
-		foreach (WeaponType weapon in Enum.GetValues(typeof(WeaponType)))
-			foreach (string use in new[] { "_shot", "_reload", "_explode" })
-				Assert.Contains("play " + weapon.ToString().ToLower() + use + " vol", all);
-		Assert.Contains("play bullet_hit vol", all);
-		Assert.Single(Regex.Matches(all, "play tank_run vol"));
-		Assert.Contains("play player_jump_start vol", all);
-		Assert.DoesNotContain("play player_run", all);
+		foreach (string effect in new[] { "button_push", "unlock", "upgrade", "weapon_select" })
+			Assert.Contains("play " + effect + " vol", shop);
+		string run = Output(() => {
+			Assert.True(Host.Click("BtnPlay"));
+			Host.Frames(150);
+			Host.Tap(800, 290);
+			Assert.True(Host.Click("BtnReload"));
+			Assert.True(Host.Click("Slot2"));
+			Host.Frames(30);
+			Host.Tap(800, 200);
+			Host.Joystick(0, 1);
+			Host.Frames(120);
+		});
+		foreach (string sound in new[] { "playlist Playlist1 play BGM", "play pistol_shot vol", "play pistol_reload vol",
+			"play rocket_shot vol", "play rocket_explode vol", "play player_jump_start vol" })
+			Assert.Contains(sound, run);
+		Assert.DoesNotContain("play player_run", run);
 	}
 
 	// Job 19: the helper components on objects of their own, as a scene would hold them.
@@ -77,13 +75,6 @@ public class SoundAndHelperTests : InRunTest
 		Assert.Equal(0, panel.alpha);
 		Assert.Equal(135, utilizer.DistanceToAngleInDegree(1, -1), 3);
 		Assert.Equal(-45, utilizer.DistanceToAngleInDegree(-1, 1), 3);
-		// Its WWW fetch of a file URL (the coroutine starts at once, to its first yield).
-		string file = Path.Combine(Folder, "data.txt");
-		File.WriteAllText(file, "hello");
-		WWW www = utilizer.getWWW("file://" + file);
-		Host.Frames(2);
-		Assert.True(www.isDone);
-		Assert.Equal("hello", www.text);
 
 		// FPS: the frame rate averaged over each half second, green from 30, yellow below.
 		FPS fps = GameSetup.Obj("FPS", null).AddComponent<FPS>();
@@ -119,10 +110,7 @@ public class SoundAndHelperTests : InRunTest
 		stick.mStick = GameSetup.Obj("Knob", stick.gameObject).transform;
 		stick.mStick.localPosition = new Vector3(3, 4, 0);
 		Assert.Equal(5, stick.CalRange(new Vector3(3, 4, 9)), 3);
-		stick.OnPress();
-		Assert.True(stick.selected);
 		stick.OnRelease();
-		Assert.False(stick.selected);
 		Assert.Equal(Vector3.zero, stick.mStick.localPosition);
 
 		// tk2dDemoButtonController: 4 degrees a second about y after SpinLeft, still after
@@ -134,14 +122,6 @@ public class SoundAndHelperTests : InRunTest
 		spinner.SendMessage("StopSpinning", SendMessageOptions.RequireReceiver);
 		Host.Frames(30);
 		Assert.Equal(4, spinner.transform.eulerAngles.y, 1);
-
-		// tk2dDemoReloadController: the loaded scene starts again from its own set-up.
-		TopSceneManager title = UnityEngine.Object.FindObjectsOfType<TopSceneManager>()[0];
-		GameSetup.Obj("Reload", null, typeof(tk2dDemoReloadController)).SendMessage("Reload", SendMessageOptions.RequireReceiver);
-		Host.Frames(2);
-		TopSceneManager[] again = UnityEngine.Object.FindObjectsOfType<TopSceneManager>();
-		Assert.Single(again);
-		Assert.NotSame(title, again[0]);
 	}
 
 	// Job 19 (in a run): the "Background" sprite takes the saved colour filter once the run

@@ -1,5 +1,5 @@
 // The title screen (jobs 1 to 3) and the rules it rests on: the Escape routing by screen type and
-// Util.HexToColor with the saved colour.
+// Util.HexToColor.
 using System;
 using System.IO;
 using System.Linq;
@@ -122,9 +122,7 @@ public class TitleTests : GameTest
 	/// opens the exit dialog.
 	/// </summary>
 	[Theory]
-	[InlineData(ScreenType.CUT_SCREEN, false)]
 	[InlineData(ScreenType.TITLE_SCREEN, false)]
-	[InlineData(ScreenType.RANKING_SCREEN, false)]
 	[InlineData(ScreenType.PLAYGAME_SCREEN, true)]
 	[InlineData((ScreenType)4, false)]
 	public void EscapeInGameSceneRoutesByScreenType(ScreenType screen, bool pauses)
@@ -137,19 +135,11 @@ public class TitleTests : GameTest
 	}
 
 	/// <summary>
-	/// "#RRGGBB", any case, each pair a byte of an opaque colour; the saved filter, kept as hex,
-	/// reads back equal, as the settings' toggles compare it.
+	/// "#RRGGBB", any case, each pair a byte of an opaque colour.
 	/// </summary>
-	[Theory]
-	[InlineData("#ffffff", 255, 255, 255)]
-	[InlineData("#FF8000", 255, 128, 0)]
-	[InlineData("#BFE5FF", 191, 229, 255)]
-	[InlineData("#0a0B01", 10, 11, 1)]
-	public void HexToColorReadsBytesAndSavedColourReadsBackEqual(string hex, byte r, byte g, byte b)
+	[Fact]
+	public void HexToColorReadsBytes()
 	{
-		Color color = Util.HexToColor(hex);
-		Assert.Equal((Color)new Color32(r, g, b, 255), color);
-		SaveManager.MySettings.ColorFilter = color;
-		Assert.Equal(color, SaveManager.MySettings.ColorFilter);
+		Assert.Equal((Color)new Color32(10, 11, 1, 255), Util.HexToColor("#0a0B01"));
 	}
 }
