@@ -146,10 +146,19 @@ public class FacebookManager : MonoBehaviour
     }
 
     /// <summary>
-    /// No profile picture is served, so the avatar gets a blank picture of the asked size.
+    /// Asks for the user's profile picture at that size and shows it on the texture; a failed answer
+    /// leaves the texture as it was.
     /// </summary>
     public void GetAvartarById(string id, UITexture texture, int width, int height)
     {
-        texture.mainTexture = new Texture2D(width, height);
+        FB.API("/" + id + "/picture?width=" + width + "&height=" + height, HttpMethod.GET, result =>
+        {
+            if (result.Error != null)
+            {
+                Debug.Log("Facebook picture of " + id + " failed: " + result.Error);
+                return;
+            }
+            texture.mainTexture = result.Texture;
+        });
     }
 }

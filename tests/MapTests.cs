@@ -162,6 +162,7 @@ public class MapTests : InRunTest
 		Host.Frames(120);
 		ScoreMap[] markers = UnityEngine.Object.FindObjectsOfType<ScoreMap>();
 		Assert.Equal(new[] { "Ann 9m", "Me 4m" }, Array.ConvertAll(markers, m => m.lbName.text + " " + m.lbScore.text).OrderBy(t => t));
+		Assert.All(markers, m => Assert.Equal(60, m.AvatarTexture.mainTexture.width));
 		Assert.False(Player.IsFeverTime);
 		Host.Joystick(1, 0);
 		string sounds = Output(() => Host.Frames(300));

@@ -66,9 +66,12 @@ public class MenuTests : GameTest
 		board[35] = 5;
 		SignIn("me", board);
 		OpenMenu();
-		Host.Click("BtnLoginFB");
+		string asked = Output(() => Host.Click("BtnLoginFB"));
 		Assert.Null(Host.Find("BtnLoginFB"));
 		RankingPlayerEntity[] rows = Rows();
+		// Each row's and the own rank's picture comes from the service at 100 x 100.
+		Assert.Contains("[fb] GET /f3/picture?width=100&height=100", asked);
+		Assert.Equal(100, rows[3].Avatar.mainTexture.width);
 		// Ten rows and the load-more row; ranks 1 to 3 as sprites rnk_1..3, then numbers.
 		Assert.Equal(11, rows.Length);
 		for (int i = 0; i < 3; i++)
@@ -85,6 +88,7 @@ public class MenuTests : GameTest
 		MyRanking mine = RankingTable.Instance.myRanking;
 		Assert.True(mine.gameObject.activeSelf);
 		Assert.Equal(new[] { "12", "Me", "5m" }, new[] { mine.lbNumber.text, mine.lbName.text, mine.lbScore.text });
+		Assert.Equal(100, mine.avatar.mainTexture.height);
 
 		Host.Click("BtnLoadMore");
 		rows = Rows();

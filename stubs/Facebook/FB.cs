@@ -2,16 +2,19 @@
 // It serves the calls FacebookManager makes: FB.Init (then FB.IsInitialized), FB.Login (then
 // FB.IsLoggedIn and FB.UserId, read by RankingTable and ScoreMap), and FB.API for the score list
 // ("/<app>/scores" or "/me/scores", GET), posting the player's score ("/me/scores", POST, form
-// field "score") and the granted permissions ("/me/permissions", GET). The user is the one named by
+// field "score"), the granted permissions ("/me/permissions", GET) and a user's profile picture
+// ("/<id>/picture?width=..&height=..", GET). The user is the one named by
 // the environment variables FB_USER_ID and FB_USER_NAME; without FB_USER_ID the log-in is
 // cancelled. The scores live in the JSON file named by FB_SCORES_FILE (default fb_scores.json in the
 // current directory), in the Graph API shape {"data":[{"user":{"id":..,"name":..},"score":..}]}
 // that ListScores in src/ApplicationData.cs reads. Callbacks run at once, inside the call.
-// No profile pictures are served.
+// There is no art: the picture of the signed-in user or of a user on the score board is a blank
+// one of the asked size; any other user's is an error.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using UnityEngine;
@@ -31,11 +34,16 @@ public class FBResult
 	/// Null when the call succeeded.
 	/// </summary>
 	public string Error { get; private set; }
+	/// <summary>
+	/// The picture asked for; null for other answers.
+	/// </summary>
+	public Texture2D Texture { get; private set; }
 
-	public FBResult(string text, string error = null)
+	public FBResult(string text, string error = null, Texture2D texture = null)
 	{
 		Text = text;
 		Error = error;
+		Texture = texture;
 	}
 }
 
@@ -113,11 +121,24 @@ public static class FB
 			}
 			result = new FBResult(new JObject { ["data"] = granted }.ToString(Formatting.None));
 		}
+		else if (path.EndsWith("/picture") && method == HttpMethod.GET)
+		{
+			string id = path.Substring(1, path.Length - "/picture".Length - 1);
+			bool known = id == UserId || LoadScores().Any(s => (string)s["user"]?["id"] == id);
+			result = known ? new FBResult("", null, new Texture2D(QueryNumber(query, "width"), QueryNumber(query, "height")))
+				: new FBResult("", "Unknown user: " + id);
+		}
 		else
 		{
 			result = new FBResult("", "Unsupported: " + query);
 		}
 		if (callback != null) callback(result);
+	}
+
+	// A whole-number parameter of the query, e.g. width=100.
+	static int QueryNumber(string query, string name)
+	{
+		return int.Parse(Regex.Match(query, "[?&]" + name + "=([0-9]+)").Groups[1].Value);
 	}
 
 	static List<JObject> LoadScores()
