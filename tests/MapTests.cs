@@ -22,6 +22,19 @@ public class MapTests : InRunTest
 		return go;
 	}
 
+	/// <summary>
+	/// Signed in as "me" with that score board (id, name, score), a run from the menu.
+	/// </summary>
+	void SignedInRun(params object[] scores)
+	{
+		SignIn("me", scores);
+		OpenMenu();
+		Assert.True(Host.Click("BtnLoginFB"));
+		Host.Frames(30);
+		Assert.True(Host.Click("BtnPlay"));
+		Host.Frames(120);
+	}
+
 	static CoinEntity Coin()
 	{
 		CoinEntity[] coins = UnityEngine.Object.FindObjectsOfType<CoinEntity>();
@@ -154,12 +167,7 @@ public class MapTests : InRunTest
 	[Fact]
 	public void ScoreMarkersShowTheNewRecordAndFeverTime()
 	{
-		SignIn("me", "me", "Me", 4, "f1", "Ann", 9);
-		OpenMenu();
-		Assert.True(Host.Click("BtnLoginFB"));
-		Host.Frames(30);
-		Assert.True(Host.Click("BtnPlay"));
-		Host.Frames(120);
+		SignedInRun("me", "Me", 4, "f1", "Ann", 9);
 		ScoreMap[] markers = UnityEngine.Object.FindObjectsOfType<ScoreMap>();
 		Assert.Equal(new[] { "Ann 9m", "Me 4m" }, Array.ConvertAll(markers, m => m.lbName.text + " " + m.lbScore.text).OrderBy(t => t));
 		Assert.All(markers, m => Assert.Equal(60, m.AvatarTexture.mainTexture.width));
@@ -174,17 +182,12 @@ public class MapTests : InRunTest
 		Assert.False(Player.IsFeverTime);
 	}
 
-	// Job 13 (friends' cages): a friend's marker puts the cage at the camera's depth where the
+	// Friends' cages: a friend's marker puts the cage at the camera's depth where the
 	// friend's best distance lies; the running player opens it there and the friend follows.
 	[Fact]
 	public void AFriendsCageOpensAtTheirDistance()
 	{
-		SignIn("me", "f1", "Ann", 15, "me", "Me", 25);
-		OpenMenu();
-		Assert.True(Host.Click("BtnLoginFB"));
-		Host.Frames(30);
-		Assert.True(Host.Click("BtnPlay"));
-		Host.Frames(120);
+		SignedInRun("f1", "Ann", 15, "me", "Me", 25);
 		Host.Joystick(1, 0);
 		int opened = -1;
 		for (int i = 0; i < 200 && opened < 0; i++)
@@ -198,7 +201,7 @@ public class MapTests : InRunTest
 		Assert.InRange(ann.transform.position.y, 0, 5);
 	}
 
-	// Job 13 (items while running): the run drops an item (with this seed an HP item comes first,
+	// Items while running: the run drops an item (with this seed an HP item comes first,
 	// at 12 m) high ahead; it lands where the running player arrives, who picks it up.
 	[Fact]
 	public void ARunningPlayerPicksUpTheItemsThatDrop()
@@ -212,7 +215,7 @@ public class MapTests : InRunTest
 		Assert.Contains("play item", Output(() => Host.Frames(700)));
 	}
 
-	// Job 13 (the tower's gunner): its coin appears where it died up on the tower, not at its
+	// The tower's gunner: its coin appears where it died up on the tower, not at its
 	// local position read as a world one, and is collected as the player runs on to the gift box.
 	[Fact]
 	public void TheTowerGunnersCoinDropsWhereItDied()
