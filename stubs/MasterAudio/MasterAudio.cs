@@ -1,8 +1,8 @@
 // Stand-in for Master Audio (the MasterAudio sound manager). There is no sound device, so it
 // prints what it is asked to play or stop, with the volume it would play at, and keeps the bus
-// volumes, the playlist master volume and each group's time-based retrigger limit. The scripts reach it both with and without
-// "using DarkTonic.MasterAudio;", so the class stays in the global namespace and only its bus type
-// lives in that namespace.
+// volumes, the playlist master volume and each group's time-based retrigger limit. The scripts
+// reach it both with and without "using DarkTonic.MasterAudio;", so the class stays in the global
+// namespace and only its bus type lives in that namespace.
 using System.Globalization;
 using System.Collections.Generic;
 using DarkTonic.MasterAudio;
