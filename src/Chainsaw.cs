@@ -68,9 +68,9 @@ public class Chainsaw : WeaponBase
         bulletObject.transform.localScale = new Vector3(1f, 1f, 1f);
         bulletObject.SetActive(true);
         BulletBase bullet = bulletObject.GetComponent<BulletBase>();
-        // The turret's local position is passed as the end point, so the hit object stays at the
-        // blade instead of flying to the touch point.
-        bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
+        // The turret's position is passed as the end point, so the hit object stays at the blade
+        // instead of flying to the touch point.
+        bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.position);
         mNumberAttack--;
         AnimationShot();
     }

@@ -80,7 +80,7 @@ public class FenceEntity_Scripts : BaseEnemy {
 			// After landing on Default ground, it waits 1 s and then freezes the body as
 			// kinematic.
 			StartCoroutine(IESetKinematic());
-			HpBar.transform.localEulerAngles = new Vector3(-transform.localEulerAngles.x, -transform.localEulerAngles.x, -transform.localEulerAngles.z);
+			HpBar.transform.localEulerAngles = new Vector3(-transform.localEulerAngles.x, -transform.localEulerAngles.y, -transform.localEulerAngles.z);
 		}
 		else if (LayerMask.LayerToName(collision.gameObject.layer).Equals("Player"))
 		{

@@ -58,9 +58,8 @@ public class Knife : WeaponBase
         bulletObject.transform.localScale = new Vector3(1f, 1f, 1f);
         bulletObject.SetActive(true);
         BulletBase bullet = bulletObject.GetComponent<BulletBase>();
-        // The turret's local position is passed as the end point, keeping the hit object at the
-        // blade.
-        bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
+        // The turret's position is passed as the end point, keeping the hit object at the blade.
+        bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.position);
     }
     #endregion
 

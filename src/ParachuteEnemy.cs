@@ -197,11 +197,11 @@ public class ParachuteEnemy : BaseEnemy {
 		DeleteParachute();
 
 		// Drag 5, down from 20, makes the enemy fall faster. The drag check makes only the first
-		// hit start the air timer.
+		// hit start the air timer, and only while the parachute's drag of 20 shows it in the air.
 		if(this.MyRigidbody.drag != 5)
 		{
+			this.isHitOnAir = this.MyRigidbody.drag == 20;
 			this.MyRigidbody.drag = 5;
-			this.isHitOnAir = true;
 		}
 
 		this.CurrentHp -= damage;
@@ -344,8 +344,9 @@ public class ParachuteEnemy : BaseEnemy {
 		{
 			this.isHitOnAir = false;
 			// Fall damage is 250 per second in the air. Example: 0.4 s gives 100, which kills a 95
-			// HP enemy. elapsedTimeToGrounding is never reset here.
+			// HP enemy.
 			float damage = (this.elapsedTimeToGrounding * 250f) ;
+			this.elapsedTimeToGrounding = 0;
 			
 			if(damage > 0)
 			{

@@ -59,8 +59,9 @@ public class Pistol : WeaponBase
         base.CreateBullet(posEnd);
         if (IsVibrating || IsReloading)
             return;
-        // Ammunition is spent before the IsChange check, so a shot cancelled by a weapon switch
-        // still costs a round.
+        // A shot during a pending weapon switch is cancelled before a round is spent.
+        if (IsChange)
+            return;
         if (BulletCurrent - 1 >= 0)
         {
             BulletCurrent--;
@@ -74,9 +75,6 @@ public class Pistol : WeaponBase
         if (CurrentCharacterType == CharacterType.PLAYER)
             UpdateEulerAngles(posEnd);
        
-        // Aim and HUD are already updated when a pending switch cancels the shot.
-        if (IsChange)
-            return;
         PlayAttackSound();
         AnimationShot();
         CartoucheAction();

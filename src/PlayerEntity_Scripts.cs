@@ -797,7 +797,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 
 	private bool isJump = false;
 
-	private float jumpDuration = 1;
+	private float jumpDuration = 0;
 	
     private float currentDistanceToOil = 0;
 }

@@ -179,6 +179,9 @@ public class RobotEnemy : BaseEnemy
 
 		// wait for content character move, like arm of character move
 		yield return new WaitForSeconds(0.3f);
+		if (CurrentActionType == ActionType.DIED) {
+			yield break;
+		}
 		this.CurrentWeapon.CreateBullet(playerPos);
 		this.TimeToNextShoot = Random.Range(this.MinTimeAttack, this.MaxTimeAttack);
 	}

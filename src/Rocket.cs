@@ -97,6 +97,9 @@ public class Rocket : WeaponBase
         base.CreateBullet(posEnd);
         if (IsVibrating || IsReloading || BulletCurrent < 1)
             return;
+        // A weapon change cancels the shot before a rocket is spent.
+        if (IsChange)
+            return;
         if (BulletCurrent >= 1)
         {
             BulletCurrent--;
@@ -106,8 +109,6 @@ public class Rocket : WeaponBase
         // The aim angle comes from the ballistic velocity, not from the touch point.
         if (CurrentCharacterType == CharacterType.PLAYER)
             UpdateEulerAngles(Util.BallisticVel(posEnd, transform.position));
-        if (IsChange)
-            return;
         PlayAttackSound();
         AnimationShot();
         // Hides the rocket on the tube for the flight; Update shows it again after the cooldown.

@@ -120,9 +120,8 @@ public class SelectWeaponManager : MonoBehaviour {
         // before it is stored back.
         listWeaponSelected = SaveManager.MyProfile.ListActiveWeapon;
         listWeaponUnlock = SaveManager.MyProfile.ListUnlockWeapon;
-        // A stored value below 1 opens the purchase panel, while the grid treats -1 as locked, so
-        // 0 means unlocked for display but still buyable here.
-        if (listWeaponUnlock[(int)weaponType] < 1) {
+        // A stored value below 0 opens the purchase panel; as in the grid, -1 is locked.
+        if (listWeaponUnlock[(int)weaponType] < 0) {
             PanelWeaponPurchase.SetActive(true);
             PanelWeaponPurchase.GetComponent<WeaponUpgradeManager>().InitData(ListWeaponInfo[(int)weaponType]);
             AudioManager.Instance.PlayEffectSound(SoundEffectType.BUTTON_PUSH);

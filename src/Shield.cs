@@ -63,8 +63,8 @@ public class Shield : WeaponBase
         bullet.transform.localScale = new Vector3(1f, 1f, 1f);
         bullet.SetActive(true);
         BulletBase bb = bullet.GetComponent<BulletBase>();
-        // The bullet gets the turret's local position as its end point, not posEnd.
-        bb.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.localPosition);
+        // The bullet gets the turret's position as its end point, not posEnd.
+        bb.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.position);
     }
 
     public override void UpdateEulerAngles(Vector3 targetPosPixel)

@@ -151,9 +151,9 @@ public class ShieldEnemy : BaseEnemy
 			return;
 		}
 
-		// Damage reaches hp only after hpShield has gone below zero; a hit bringing it to exactly
-		// zero still breaks the shield below but does not hurt the body until the next hit.
-		if (this.hpShield < 0) {
+		// Damage reaches hp only once hpShield is used up; the hit that uses it up breaks the
+		// shield below.
+		if (this.hpShield <= 0) {
 			base.GetShootAtContact(damage, contactPoint);
 
 			// Body damage is applied only in idle or run states, so hits in other states take no

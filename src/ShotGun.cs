@@ -60,6 +60,12 @@ public class ShotGun : WeaponBase
             return;
         }
 
+        // A shot made mid weapon change is cancelled before a round is spent.
+        if (IsChange)
+        {
+            return;
+        }
+
         if (BulletCurrent >= 1)
         {
             BulletCurrent--;
@@ -73,13 +79,6 @@ public class ShotGun : WeaponBase
         if (CurrentCharacterType == CharacterType.PLAYER)
         {
             UpdateEulerAngles(posEnd);
-        }
-
-        // Ammo is already spent and the aim updated before this check, so a shot made mid weapon
-        // change consumes a round without firing.
-        if (IsChange)
-        {
-            return;
         }
 
         PlayAttackSound();

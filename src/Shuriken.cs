@@ -45,6 +45,12 @@ public class Shuriken : WeaponBase
             return;
         }
 
+        // A weapon change cancels the throw before a round is spent.
+        if (IsChange)
+        {
+            return;
+        }
+
         if (BulletCurrent >= 1)
         {
             BulletCurrent--;
@@ -58,13 +64,6 @@ public class Shuriken : WeaponBase
         if (CurrentCharacterType == CharacterType.PLAYER)
         {
             UpdateEulerAngles(posEnd);
-        }
-
-        // The round has already been spent and the HUD updated when a weapon change cancels the
-        // throw.
-        if (IsChange)
-        {
-            return;
         }
 
         // Resets the frame so rapid throws restart the Shot clip from the beginning instead of

@@ -58,6 +58,12 @@ public class Sniper : WeaponBase
             return;
         }
 
+        // A shot during a weapon change spawns nothing and costs no ammo.
+        if (IsChange)
+        {
+            return;
+        }
+
         if (BulletCurrent >= 1)
         {
             BulletCurrent--;
@@ -71,12 +77,6 @@ public class Sniper : WeaponBase
         if (CurrentCharacterType == CharacterType.PLAYER)
         {
             UpdateEulerAngles(posEnd);
-        }
-
-        // A shot during a weapon change still costs ammo but spawns nothing.
-        if (IsChange)
-        {
-            return;
         }
 
         PlayAttackSound();

@@ -123,6 +123,8 @@ public class Utilizer : MonoBehaviour {
         TweenAlpha tAlpha = TweenAlpha.Begin(fadingObject, fadeOutTime / 2, 1);
         tAlpha.delay = delay;
         tAlpha.to = 0;
+        if (willDestroyObject)
+            Destroy(fadingObject, delay + fadeOutTime);
     }
 
     #endregion

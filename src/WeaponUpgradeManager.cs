@@ -70,7 +70,7 @@ public class WeaponUpgradeManager : MonoBehaviour
         SaveManager.MyProfile.Money -= mPrice;
         if (mIsPurchase)
         {
-            // 1, as SelectWeaponManager.WeaponSelect treats values below 1 as still for sale.
+            // 1, as the pistol's; any value above -1 counts as owned.
             int[] listUnlockWeapon = SaveManager.MyProfile.ListUnlockWeapon;
             listUnlockWeapon[(int)weaponType] = 1;
             SaveManager.MyProfile.ListUnlockWeapon = listUnlockWeapon;

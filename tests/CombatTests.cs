@@ -152,6 +152,26 @@ public class CombatTests : InRunTest
 		Assert.Contains("play " + type.ToString().ToLower() + "_shot", sounds);
 	}
 
+	// A tap while the weapon switched back to is still coming out (IsChange until the change
+	// ends) fires nothing and spends nothing: the rocket reloaded while away goes with the next tap.
+	[Fact]
+	public void ATapWhileTheRocketComesBackSpendsNoRocket()
+	{
+		Run(WeaponType.ROCKET, WeaponType.MACHINEGUN);
+		WeaponBase rocket = Player.CurrentWeapon;
+		Host.Tap(900, 300);
+		Assert.True(Host.Click("BtnReload"));
+		Assert.True(Host.Click("Slot2"));
+		Host.Frames(600);
+		Assert.True(Host.Click("Slot1"));
+		Host.Tap(900, 300);
+		Assert.Equal(1, rocket.BulletCurrent);
+		Host.Frames(30);
+		Host.Tap(900, 300);
+		Assert.Equal(0, rocket.BulletCurrent);
+		Assert.NotEmpty(UnityEngine.Object.FindObjectsOfType<BulletBase>());
+	}
+
 	// WeaponBase.InitData: attack and clip grow by (level-1)*base/20 (int division), the fire
 	// delay is (d - (level-1)*d/20)/40 and the reload r - (level-1)*r/40, both rounded to 0.1 and
 	// not below 0; the player's weapon takes the saved level, an enemy's pistol stays at level 1.
@@ -325,6 +345,34 @@ public class CombatTests : InRunTest
 		Host.Frames(300);
 		Assert.Equal(0, CharacterManager.Instance.ListEnemies.size);
 		Assert.True(enemy == null);
+	}
+
+	// A parachutist hit in the air takes 250 HP a second of its fall when it lands; one hit after
+	// it landed costs the shot alone, even when the player then runs into it.
+	[Fact]
+	public void AParachutistTakesFallDamageOnlyForAHitInTheAir()
+	{
+		Run(WeaponType.PISTOL);
+		ParachuteEnemy enemy = Spawn<ParachuteEnemy>("ParachuteEnemy", 0);
+		float shot = Player.CurrentWeapon.Attack / 2f - enemy.Defence / 4f;
+		enemy.TimeToNextShoot = float.MaxValue;
+		Host.Frames(200);
+		TapAt(enemy.transform.position);
+		Host.Frames(400);
+		Assert.Equal(ActionType.DIED, enemy.CurrentActionType);
+		Assert.True(enemy.CurrentHp < enemy.MaxHP - shot - 100);
+
+		Host.Frames(200);
+		enemy = Spawn<ParachuteEnemy>("ParachuteEnemy", 0);
+		enemy.TimeToNextShoot = float.MaxValue;
+		Host.Frames(1000);
+		Assert.True(enemy.ForceFollowPlayer);
+		ShootAt(enemy, 0, 10);
+		Assert.Equal(enemy.MaxHP - shot, enemy.CurrentHp);
+		Host.Frames(60);
+		Host.Joystick(1, 0);
+		Host.Frames(60);
+		Assert.Equal(enemy.MaxHP - shot, enemy.CurrentHp);
 	}
 
 	// Coins of a killed enemy: its money +-20% (Random.Range(-20, 20) percent, integers) times

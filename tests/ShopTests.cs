@@ -78,8 +78,9 @@ public class ShopTests : GameTest
 	[Fact]
 	public void Shop_RefusesPurchaseWithoutMoney_SixthWeapon_AndUpgradeAtTopLevel()
 	{
-		// Six weapons owned, five of them taken along, the pistol at the top level; the shotgun is locked.
-		SaveManager.MyProfile.ListUnlockWeapon = new[] { 1, 1, -1, 1, 1, 1, 1, -1 };
+		// Seven weapons owned (the machine gun saved as 0), five of them taken along, the pistol at the
+		// top level; the shotgun is locked.
+		SaveManager.MyProfile.ListUnlockWeapon = new[] { 1, 1, -1, 1, 1, 1, 1, 0 };
 		SaveManager.MyProfile.ListActiveWeapon = new[] { 0, 1, 3, 4, 5 };
 		SaveManager.MyProfile.SetLevel(WeaponDataTemp.LevelMax, WeaponType.PISTOL);
 		SaveManager.MyProfile.Money = 5000;
@@ -101,6 +102,10 @@ public class ShopTests : GameTest
 		Assert.Equal(WeaponType.ROCKET, Host.Find("WeaponLimit").transform.parent.GetComponent<WeaponInfo>().WeaponType);
 		Assert.Equal(new[] { 0, 1, 3, 4, 5 }, SaveManager.MyProfile.ListActiveWeapon);
 		Assert.True(Host.Click("BtnClose"));
+		// With the bow's slot freed, the machine gun's card takes it.
+		Assert.True(Host.Click("BtnSelect#2"));
+		Assert.True(Host.Click("BtnSelect#8"));
+		Assert.Equal(new[] { 0, 7, 3, 4, 5 }, SaveManager.MyProfile.ListActiveWeapon);
 
 		// The pistol's upgrade at level 30 costs 500 + 3000, which the money covers.
 		Assert.True(Host.Click("BtnUpgrade#1"));
