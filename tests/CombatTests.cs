@@ -77,7 +77,7 @@ public abstract class InRunTest : GameTest
 
 public class CombatTests : InRunTest
 {
-	// Job 12 from where it starts: while the player runs, GameManager hands CharacterManager the
+	// From where it starts: while the player runs, GameManager hands CharacterManager the
 	// metres run, and every 4 to 10 m an enemy spawns right of the camera, of a type whose distance
 	// is reached (AppearanceEnemy) and at level 1 + metres/100; passed by 75 units it is removed.
 	// The tower's gunner comes with its tower, at the stage's level.
@@ -105,7 +105,7 @@ public class CombatTests : InRunTest
 		Assert.All(spawned, e => Assert.True(e == null || e.transform.position.x > Player.transform.position.x - 75));
 	}
 
-	// Job 11: each weapon fired by one tap at an enemy just ahead (which holds its fire). Ammo per
+	// Each weapon fired by one tap at an enemy just ahead (which holds its fire). Ammo per
 	// tap: one round, a burst of 4 for the machine gun (countBullet < 4), none for the melee
 	// weapons; the shotgun leaves 5 pellets at once (i = -2..2), the bow 3, 4 or 5 arrows below
 	// level 10, 20 and from 20; guns drop a casing (CartoucheAction). Every hit takes

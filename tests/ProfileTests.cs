@@ -1,4 +1,4 @@
-// The saved profile and settings (job 16) and the four languages (job 17).
+// The saved profile and settings and the four languages.
 using System;
 using System.IO;
 using System.Linq;

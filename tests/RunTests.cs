@@ -1,5 +1,5 @@
-// A run: its start (job 9), the player's control (job 10), the HUD (job 14), game over and the
-// result (job 15); then the reload gauge and the ballistic aim the weapons rest on.
+// A run: its start, the player's control, the HUD, game over and the result; then the reload gauge
+// and the ballistic aim the weapons rest on.
 using System;
 using System.IO;
 using UnityEngine;

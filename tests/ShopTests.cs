@@ -1,4 +1,4 @@
-// The weapon shop (job 7) and the level and price rules of WeaponDataTemp its cards show.
+// The weapon shop and the level and price rules of WeaponDataTemp its cards show.
 using System.Globalization;
 using UnityEngine;
 using Xunit;

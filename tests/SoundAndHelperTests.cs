@@ -5,7 +5,7 @@ using Xunit;
 
 public class SoundAndHelperTests : InRunTest
 {
-	// Job 18: a shop visit and a played run are heard through the audio stand-in, which says what
+	// A shop visit and a played run are heard through the audio stand-in, which says what
 	// it plays: the effects under their lower-case names (the locked card's button, the purchase,
 	// the upgrade, a selection), the run's music, the shot, reload and explosion of the weapons in
 	// hand ("<weapon>_shot", "_reload", "_explode") and the player's jump ("player_<action>"); his
@@ -76,7 +76,7 @@ public class SoundAndHelperTests : InRunTest
 		Assert.True(Regex.Matches(robots, "play robot_run vol").Count <= 1);
 	}
 
-	// Job 19: the helper components on objects of their own, as a scene would hold them.
+	// The helper components on objects of their own, as a scene would hold them.
 	[Fact]
 	public void HelpersDoWhatTheirCommentsSay()
 	{
@@ -157,7 +157,7 @@ public class SoundAndHelperTests : InRunTest
 		Assert.Equal(4, spinner.transform.eulerAngles.y, 1);
 	}
 
-	// Job 19 (in a run): the "Background" sprite takes the saved colour filter once the run
+	// In a run, the "Background" sprite takes the saved colour filter once the run
 	// plays, keeping its own alpha; Util maps a tap off the screen to the nearest corner of the
 	// game camera's view.
 	[Fact]
