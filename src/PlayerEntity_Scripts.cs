@@ -15,8 +15,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 	private const float DYING_HP_LEVEL1 = 30f;
 
 	/// <summary>
-	/// HP at or below this makes the dying alert pulse fast. It is also used below as a
-	/// screen-pixel margin for the left edge.
+	/// HP at or below this makes the dying alert pulse fast.
 	/// </summary>
 	private const float DYING_HP_LEVEL2 = 15f;
 
@@ -136,10 +135,9 @@ public class PlayerEntity_Scripts : CharacterEntity
         // Ray cast downward 9 units from 8.5 above the feet; each "MeshPiece" hit lifts the player
         // 0.5, so two hits give 1.0 in one frame.
         this.hitInfo = Physics.RaycastAll(new Vector3(base.transform.position.x, base.transform.position.y + 8.5f, base.transform.position.z), new Vector3(0f, -10f, 0f), 9f);
-        RaycastHit[] array = this.hitInfo;
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < this.hitInfo.Length; i++)
         {
-            RaycastHit raycastHit = array[i];
+            RaycastHit raycastHit = this.hitInfo[i];
             if (raycastHit.collider.name.Equals("MeshPiece"))
             {
                 base.transform.position += new Vector3(0f, 0.5f, 0f);
@@ -291,7 +289,6 @@ public class PlayerEntity_Scripts : CharacterEntity
 	/// </summary>
 	public void InitListWeapon()
 	{
-		GameObject gameObject = null;
 		for (int i = 0; i < this.mWeaponList.Count; i++)
 		{
 			if (this.mWeaponList[i] != null)
@@ -309,15 +306,15 @@ public class PlayerEntity_Scripts : CharacterEntity
 			}
 			else
 			{
-                gameObject = (UnityEngine.Object.Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/" + ((WeaponType)SaveManager.MyProfile.ListActiveWeapon[i]).ToString())) as GameObject);
+                GameObject weaponObject = UnityEngine.Object.Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/" + ((WeaponType)SaveManager.MyProfile.ListActiveWeapon[i]).ToString())) as GameObject;
 				// CurrentWeapon is set to each created weapon in turn; ChangeWeapon(0) then picks
 				// slot 0 as the active one.
-				this.CurrentWeapon = gameObject.GetComponent<WeaponBase>();
-				gameObject.transform.parent = this.WeaponTransform;
+				this.CurrentWeapon = weaponObject.GetComponent<WeaponBase>();
+				weaponObject.transform.parent = this.WeaponTransform;
 				this.CurrentWeapon.Init(this, (WeaponType)SaveManager.MyProfile.ListActiveWeapon[i]);
-				gameObject.transform.localPosition = Vector3.zero;
-				gameObject.transform.localScale = Vector3.one;
-				gameObject.SetActive(false);
+				weaponObject.transform.localPosition = Vector3.zero;
+				weaponObject.transform.localScale = Vector3.one;
+				weaponObject.SetActive(false);
 				HUDManager.Instance.ChangeListWeapon((WeaponType)SaveManager.MyProfile.ListActiveWeapon[i], this.CurrentWeapon.Level, this.CurrentWeapon.BulletMax, i);
 				this.mWeaponList.Add(this.CurrentWeapon);
 			}
@@ -336,23 +333,23 @@ public class PlayerEntity_Scripts : CharacterEntity
 		{
 			return;
 		}
-		Vector2 vector = new Vector2();
+		Vector2 targetPosition = new Vector2();
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			if (Input.GetTouch(i).phase == TouchPhase.Ended)
 			{
-				vector = Input.GetTouch(i).position;
+				targetPosition = Input.GetTouch(i).position;
 				break;
 			}
 		}
-		vector = GameManager.Instance.gameCamera.ScreenToWorldPoint(vector);
-		if (this.MyTransform.position.x > vector.x)
+		targetPosition = GameManager.Instance.gameCamera.ScreenToWorldPoint(targetPosition);
+		if (this.MyTransform.position.x > targetPosition.x)
 		{
-			this.TranformPlayerScale(false);
+			this.TurnPlayer(false);
 		}
 		else
 		{
-			this.TranformPlayerScale(true);
+			this.TurnPlayer(true);
 		}
 		// When the weapon is busy or empty there is no shot. An empty weapon that is not
 		// reloading, not busy and not rushing shows the reload warning, and switches to the
@@ -372,8 +369,8 @@ public class PlayerEntity_Scripts : CharacterEntity
 		}
 		else
 		{
-			this.CurrentWeapon.CreateBullet(vector);
-			this.mTarget.transform.position = vector;
+			this.CurrentWeapon.CreateBullet(targetPosition);
+			this.mTarget.transform.position = targetPosition;
 			this.mTarget.SetActive(false);
 			this.mTarget.SetActive(true);
 		}
@@ -411,7 +408,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 				this.CurrentAnimator.Play("Hit");
 			}
 			AudioManager.Instance.PlayEffectSound(SoundEffectType.PLAYER_HIT);
-			this.CurrentAnimator.AnimationCompleted = new Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip>(this.HitCompleteDelegate);
+			this.CurrentAnimator.AnimationCompleted = this.HitCompleteDelegate;
 		}
 		// In debug mode no damage is taken.
 		if (!GameManager.Instance.IsDebug)
@@ -439,7 +436,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 			this.IsHit = true;
 			this.CurrentAnimator.Play("Hit");
 			AudioManager.Instance.PlayEffectSound(SoundEffectType.PLAYER_HIT);
-			this.CurrentAnimator.AnimationCompleted = new Action<tk2dSpriteAnimator, tk2dSpriteAnimationClip>(this.HitCompleteDelegate);
+			this.CurrentAnimator.AnimationCompleted = this.HitCompleteDelegate;
 		}
 		if (!GameManager.Instance.IsDebug)
 		{
@@ -509,7 +506,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 		{
 			return;
 		}
-		this.CurrentHp += this.MaxHP * (float)percentHp / 100f;
+		this.CurrentHp += this.MaxHP * percentHp / 100f;
 		HUDManager.Instance.SetHpPlayerBarUp(this.CurrentHp, this.MaxHP);
 		this.CheckDyingEffect();
 	}
@@ -569,7 +566,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 		{
 			return;
 		}
-		float num = 0.2f;
+		float moveThreshold = 0.2f;
 		// A jump needs a mostly upward stick (y>0.3, |x|<0.7) and no jump already in progress.
 		// Drag set to this.drag marks the airborne state.
 		if (movement.y > 0.3f && movement.x > -0.7f && movement.x < 0.7f && !this.isJump && this.MyRigidbody.drag < this.drag && !this.CurrentAnimator.IsPlaying("JumpStart"))
@@ -586,7 +583,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 		{
             if (movement.y < 0.3f || movement.x > 0.7f || movement.x < -0.7f)
 			{
-				if ((!this.isFly && movement.x > num && movement.y > -0.7f && !base.ForceStop) || (this.isFly && this.RushToRight && !base.ForceStop))
+				if ((!this.isFly && movement.x > moveThreshold && movement.y > -0.7f && !base.ForceStop) || (this.isFly && this.RushToRight && !base.ForceStop))
 				{
 					if (this.isRush)
 					{
@@ -601,7 +598,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 						if (this.isFly)
 						{
 							this.CurrentActionType = ActionType.RUSH;
-							this.TranformPlayerScale(true);
+							this.TurnPlayer(true);
 						}
 						else
 						{
@@ -614,16 +611,16 @@ public class PlayerEntity_Scripts : CharacterEntity
 					}
 					if (this.CurrentActionType == ActionType.RUN_FORWARD && this.isRush && this.isFly)
 					{
-						this.TranformPlayerScale(true);
+						this.TurnPlayer(true);
 						this.CurrentActionType = ActionType.RUN_BACK;
 					}
 				}
-				else if ((!this.isFly && movement.x < -num && movement.y > -0.7f) || (this.isFly && !this.RushToRight))
+				else if ((!this.isFly && movement.x < -moveThreshold && movement.y > -0.7f) || (this.isFly && !this.RushToRight))
 				{
 					base.ForceStop = false;
 					// Leftward movement stops within 15 screen pixels of the left edge; the player
 					// idles instead of leaving the view.
-					if (GameManager.Instance.gameCamera.WorldToScreenPoint(base.transform.position).x > PlayerEntity_Scripts.DYING_HP_LEVEL2)
+					if (GameManager.Instance.gameCamera.WorldToScreenPoint(base.transform.position).x > 15f)
 					{
 						if (this.isRush)
 						{
@@ -636,7 +633,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 							if (this.isFly)
 							{
 								this.CurrentActionType = ActionType.RUSH;
-								this.TranformPlayerScale(false);
+								this.TurnPlayer(false);
 							}
 							else
 							{
@@ -649,7 +646,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 						}
 						if (this.CurrentActionType == ActionType.RUN_FORWARD && this.isRush && this.isFly)
 						{
-							this.TranformPlayerScale(false);
+							this.TurnPlayer(false);
 							this.CurrentActionType = ActionType.RUN_BACK;
 						}
 					}
@@ -659,11 +656,11 @@ public class PlayerEntity_Scripts : CharacterEntity
 						this.CurrentActionType = ActionType.IDLE;
 					}
 				}
-				else if (movement.y < -num)
+				else if (movement.y < -moveThreshold)
 				{
 					this.CurrentActionType = ActionType.AVOID_DOWN;
 				}
-				else if (movement.y > num)
+				else if (movement.y > moveThreshold)
 				{
 					if (this.CurrentActionType == ActionType.AVOID_DOWN)
 					{
@@ -681,7 +678,7 @@ public class PlayerEntity_Scripts : CharacterEntity
 	/// <summary>
 	/// Only the body is flipped. The weapon keeps its z aim and gets zero x and y either way.
 	/// </summary>
-	private void TranformPlayerScale(bool isRight)
+	private void TurnPlayer(bool isRight)
 	{
 		if (isRight)
 		{
@@ -754,9 +751,9 @@ public class PlayerEntity_Scripts : CharacterEntity
 
 	private void FinishNewScoreEffect()
 	{
-		TweenAlpha component = info.FindChildByName("Avatar").GetComponent<TweenAlpha>();
-		component.AddOnFinished(new EventDelegate.Callback(DestroyNewScore));
-		component.enabled = true;
+		TweenAlpha avatarFade = info.FindChildByName("Avatar").GetComponent<TweenAlpha>();
+		avatarFade.AddOnFinished(new EventDelegate.Callback(DestroyNewScore));
+		avatarFade.enabled = true;
 	}
 
 	private void FinishFeverTime()

@@ -31,26 +31,26 @@ public class RankingPlayerEntity : MonoBehaviour
 	/// </summary>
 	public void InitData(int idNumber, PlayerWithScore data)
 	{
-		UILabel component = base.transform.FindChildByName("LblNumber").GetComponent<UILabel>();
-		UISprite component2 = base.transform.FindChildByName("Number").GetComponent<UISprite>();
-		UILabel component3 = base.transform.FindChildByName("lbName").GetComponent<UILabel>();
-		UILabel component4 = base.transform.FindChildByName("lbScore").GetComponent<UILabel>();
+		UILabel lblNumber = base.transform.FindChildByName("LblNumber").GetComponent<UILabel>();
+		UISprite spriteNumber = base.transform.FindChildByName("Number").GetComponent<UISprite>();
+		UILabel lblName = base.transform.FindChildByName("lbName").GetComponent<UILabel>();
+		UILabel lblScore = base.transform.FindChildByName("lbScore").GetComponent<UILabel>();
 		this.avatar = base.transform.FindChildByName("AvatarTexture").GetComponent<UITexture>();
-		component.text = idNumber.ToString();
+		lblNumber.text = idNumber.ToString();
 		if (idNumber <= 3)
 		{
-			component2.gameObject.SetActive(true);
-			component.gameObject.SetActive(false);
-			component2.spriteName = "rnk_" + idNumber.ToString();
+			spriteNumber.gameObject.SetActive(true);
+			lblNumber.gameObject.SetActive(false);
+			spriteNumber.spriteName = "rnk_" + idNumber.ToString();
 		}
 		else
 		{
-			component2.gameObject.SetActive(false);
-			component.gameObject.SetActive(true);
+			spriteNumber.gameObject.SetActive(false);
+			lblNumber.gameObject.SetActive(true);
 		}
-		component3.text = data.user.name;
+		lblName.text = data.user.name;
 		// The score is the run distance and is shown with an "m" suffix.
-		component4.text = data.score.ToString() + "m";
+		lblScore.text = data.score.ToString() + "m";
         // The avatar is requested by user id at 100x100 and filled into this row's texture.
         FacebookManager.Instance.GetAvartarById(data.user.id, this.avatar, 100, 100);
 	}

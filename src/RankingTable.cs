@@ -96,11 +96,7 @@ public class RankingTable : MonoBehaviour
         {
             if (i < start + 10)
             {
-                GameObject rankingPlayer;
-
-                rankingPlayer = Instantiate(rankingPlayerObj) as GameObject;
-
-
+                GameObject rankingPlayer = Instantiate(rankingPlayerObj) as GameObject;
                 rankingPlayer.transform.parent = this.transform;
                 rankingPlayer.transform.localScale = Vector3.one;
                 rankingPlayer.GetComponent<RankingPlayerEntity>().InitData(i + 1, listScore[i]);
@@ -139,11 +135,7 @@ public class RankingTable : MonoBehaviour
         // the last slot of listRankingPlayer.
         if (listRankingPlayer.size < listScore.Count)
         {
-            GameObject rankingPlayer;
-
-            rankingPlayer = Instantiate(rankingPlayerObj) as GameObject;
-
-
+            GameObject rankingPlayer = Instantiate(rankingPlayerObj) as GameObject;
             rankingPlayer.transform.parent = this.transform;
             rankingPlayer.transform.localScale = Vector3.one;
             rankingPlayer.GetComponent<RankingPlayerEntity>().IsLoadMore();

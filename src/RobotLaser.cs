@@ -33,7 +33,7 @@ public class RobotLaser : WeaponBase
     {
         GameObject bulletObject = Instantiate(BulletAsset) as GameObject;
         bulletObject.transform.parent = CharacterManager.Instance.transform;
-        bulletObject.transform.position = new Vector3(eyes.position.x, (eyes.position).y, -0.1f);
+        bulletObject.transform.position = new Vector3(eyes.position.x, eyes.position.y, -0.1f);
         bulletObject.transform.localScale = new Vector3(1f, 1f, 1f);
         bulletObject.SetActive(true);
 

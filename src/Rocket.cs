@@ -73,7 +73,7 @@ public class Rocket : WeaponBase
         // stays 180 in both branches, with 30 degrees added as a fixed offset.
         if (Target != null)
         {
-            if (transform.parent.position.x > Target.transform.position.x)
+            if (transform.parent.position.x > Target.position.x)
             {
                 transform.parent.eulerAngles = new Vector3(0,
                     180,
@@ -115,7 +115,7 @@ public class Rocket : WeaponBase
         mBulletImage.SetActive(false);
         GameObject bulletObject = Instantiate(BulletAsset) as GameObject;
         bulletObject.transform.parent = CharacterManager.Instance.transform;
-        bulletObject.transform.position = new Vector3(Turret.position.x, (Turret.position).y, -0.1f);
+        bulletObject.transform.position = new Vector3(Turret.position.x, Turret.position.y, -0.1f);
         bulletObject.transform.localScale = new Vector3(1f, 1f, 1f);
         BulletBase bullet = bulletObject.GetComponent<BulletBase>();
         // Data is set before SetActive, so the rocket has its target when it becomes active.

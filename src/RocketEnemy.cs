@@ -215,10 +215,10 @@ public class RocketEnemy : BaseEnemy
 	{
 		if (this.CurrentWeapon == null) {
 			Transform weapon = Utilizer.FindChildByName(this.MyTransform, "Weapon");
-			var temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Rocket")) as GameObject;
-			this.CurrentWeapon = temp.GetComponent<WeaponBase>();
-			temp.transform.parent = weapon;
-			temp.transform.localPosition = Vector3.zero;
+			var weaponObject = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Rocket")) as GameObject;
+			this.CurrentWeapon = weaponObject.GetComponent<WeaponBase>();
+			weaponObject.transform.parent = weapon;
+			weaponObject.transform.localPosition = Vector3.zero;
 			this.CurrentWeapon.Init(this, WeaponType.ROCKET);
 		}
 	}

@@ -32,9 +32,9 @@ public class SelectWeaponManager : MonoBehaviour {
         ListWeaponLimit = new GameObject[8];
         ListWeaponLock = new GameObject[8];
 
-        GameObject WeaponBase = MyPrefabManager.GetObjectPrefabPath("Weapon/WeaponBase") as GameObject;
-        if (WeaponBase == null) {
-            Debug.Log(WeaponBase);
+        GameObject weaponSlotPrefab = MyPrefabManager.GetObjectPrefabPath("Weapon/WeaponBase") as GameObject;
+        if (weaponSlotPrefab == null) {
+            Debug.Log(weaponSlotPrefab);
             return;
         }
         UIGrid grid = Utilizer.FindChildByName(transform, "UIGrid").GetComponent<UIGrid>();
@@ -44,22 +44,21 @@ public class SelectWeaponManager : MonoBehaviour {
         listWeaponUnlock = SaveManager.MyProfile.ListUnlockWeapon;
         for (int i = 0; i < 8; i++) {
             
-            GameObject obj = Instantiate(WeaponBase) as GameObject;
-            obj.transform.parent = grid.transform;
-            obj.transform.localScale = Vector3.one;
-            obj.transform.localEulerAngles = Vector3.zero;
-            obj.transform.localPosition = Vector3.zero;
-            UIButtonMessage BtnPurchase = Utilizer.FindChildByName(obj.transform, "BtnPurchase").GetComponent<UIButtonMessage>();
-            UIButtonMessage BtnUpgrade = Utilizer.FindChildByName(obj.transform, "BtnUpgrade").GetComponent<UIButtonMessage>();
-            ListWeaponObj[i] = Utilizer.FindChildByName(obj.transform, "WeaponSelected").gameObject;
-            ListWeaponLimit[i] = Utilizer.FindChildByName(obj.transform, "WeaponLimit").gameObject;
-            ListWeaponLock[i] = Utilizer.FindChildByName(obj.transform, "WeaponLock").gameObject;
-            ListWeaponInfo[i] = obj.GetComponent<WeaponInfo>();
+            GameObject weaponSlot = Instantiate(weaponSlotPrefab) as GameObject;
+            weaponSlot.transform.parent = grid.transform;
+            weaponSlot.transform.localScale = Vector3.one;
+            weaponSlot.transform.localEulerAngles = Vector3.zero;
+            weaponSlot.transform.localPosition = Vector3.zero;
+            UIButtonMessage BtnPurchase = Utilizer.FindChildByName(weaponSlot.transform, "BtnPurchase").GetComponent<UIButtonMessage>();
+            UIButtonMessage BtnUpgrade = Utilizer.FindChildByName(weaponSlot.transform, "BtnUpgrade").GetComponent<UIButtonMessage>();
+            ListWeaponObj[i] = Utilizer.FindChildByName(weaponSlot.transform, "WeaponSelected").gameObject;
+            ListWeaponLimit[i] = Utilizer.FindChildByName(weaponSlot.transform, "WeaponLimit").gameObject;
+            ListWeaponLock[i] = Utilizer.FindChildByName(weaponSlot.transform, "WeaponLock").gameObject;
+            ListWeaponInfo[i] = weaponSlot.GetComponent<WeaponInfo>();
             // Slot 0 always counts as owned, so its purchase button is removed regardless of the
             // saved unlock value.
             if (listWeaponUnlock[i] > -1 || i == 0) {
                 BtnPurchase.gameObject.SetActive(false);
-                BtnPurchase = null;
                 ListWeaponInfo[i].InitData((WeaponType)i, SaveManager.MyProfile.GetLevel((WeaponType)i), 0, PanelWeaponUpgrade, null, null, BtnUpgrade, ListWeaponLock[i]);
             } else {
                 
@@ -103,21 +102,18 @@ public class SelectWeaponManager : MonoBehaviour {
             // Only the money label is reformatted with thousands separators, e.g. 12345 becomes
             // "12,345"; the text must parse as an int or this throws.
             int value=int.Parse(text);
-            text = value.ToString("N0", CultureInfo.InvariantCulture).ToString();
+            text = value.ToString("N0", CultureInfo.InvariantCulture);
         }
-        var lbl = Utilizer.FindChildByName(target, lblName);
-        if (lbl != null) {
-            UILabel _lbl = lbl.GetComponent<UILabel>();
-            _lbl.text = text;
+        Transform lblTransform = Utilizer.FindChildByName(target, lblName);
+        if (lblTransform != null) {
+            UILabel label = lblTransform.GetComponent<UILabel>();
+            label.text = text;
         }
     }
 
     public void WeaponSelect(WeaponType weaponType) {
         // The pistol is fixed in the first slot and cannot be toggled.
         if (weaponType == WeaponType.PISTOL) return;
-        listWeaponSelected = new int[5];
-        // The new array is replaced at once, so edits below act on the array the profile returns
-        // before it is stored back.
         listWeaponSelected = SaveManager.MyProfile.ListActiveWeapon;
         listWeaponUnlock = SaveManager.MyProfile.ListUnlockWeapon;
         // A stored value below 0 opens the purchase panel; as in the grid, -1 is locked.

@@ -88,10 +88,10 @@ public class SettingDialog : MonoBehaviour
         mColor = this.HexToColor(ColorFilterDataTemp.COLOR_FILTER[int.Parse(colorBase)-1]);       
     }
 
-    public void ChangeVolumeEffect(GameObject moundFX,bool sound)
+    public void ChangeVolumeEffect(GameObject slider, bool isPressed)
     {
         MasterAudio.GrabBusByName("Shot").volume = mSoundFX.value;
-        if (!sound)
+        if (!isPressed)
         {
             MasterAudio.PlaySound("pistol_shot");
         }

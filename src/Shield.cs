@@ -57,14 +57,14 @@ public class Shield : WeaponBase
 
         PlayAttackSound();
 
-        GameObject bullet = Instantiate(BulletAsset) as GameObject;
-        bullet.transform.parent = CharacterManager.Instance.transform;
-        bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, 0);
-        bullet.transform.localScale = new Vector3(1f, 1f, 1f);
-        bullet.SetActive(true);
-        BulletBase bb = bullet.GetComponent<BulletBase>();
+        GameObject bulletObject = Instantiate(BulletAsset) as GameObject;
+        bulletObject.transform.parent = CharacterManager.Instance.transform;
+        bulletObject.transform.position = new Vector3(Turret.position.x, Turret.position.y, 0);
+        bulletObject.transform.localScale = new Vector3(1f, 1f, 1f);
+        bulletObject.SetActive(true);
+        BulletBase bullet = bulletObject.GetComponent<BulletBase>();
         // The bullet gets the turret's position as its end point, not posEnd.
-        bb.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.position);
+        bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, Turret.position);
     }
 
     public override void UpdateEulerAngles(Vector3 targetPosPixel)

@@ -270,10 +270,10 @@ public class ShieldEnemy : BaseEnemy
 	{
 		if (this.shield == null) {
 			Transform weapon = Utilizer.FindChildByName(this.MyTransform, "Weapon");
-			var temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/SHIELD")) as GameObject;
-			this.shield = temp.GetComponent<WeaponBase>();
-			temp.transform.parent = weapon;
-			temp.transform.localPosition = Vector3.zero;
+			var weaponObject = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/SHIELD")) as GameObject;
+			this.shield = weaponObject.GetComponent<WeaponBase>();
+			weaponObject.transform.parent = weapon;
+			weaponObject.transform.localPosition = Vector3.zero;
 			this.shield.Init(this, WeaponType.SHIELD);
 		}
 
@@ -336,38 +336,38 @@ public class ShieldEnemy : BaseEnemy
 		this.MaxTimeAttack = 2f;
 
 		Transform weapon = Utilizer.FindChildByName(this.MyTransform, "Weapon");
-		GameObject temp;
+		GameObject weaponObject;
 
 		// int overload excludes the maximum, so rand is 0, 1 or 2 and the default branch never
 		// runs.
 		int rand = Random.Range(0, 3);
 		switch (rand) {
 			case 0:
-				temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
-				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
-				temp.transform.parent = weapon;
-				temp.transform.localPosition = Vector2.zero;
+				weaponObject = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
+				this.CurrentWeapon = weaponObject.GetComponent<WeaponBase>();
+				weaponObject.transform.parent = weapon;
+				weaponObject.transform.localPosition = Vector2.zero;
 				this.CurrentWeapon.Init(this, WeaponType.PISTOL);
 				break;
 			case 1:
-                temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/MachineGun")) as GameObject;
-				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
-				temp.transform.parent = weapon;
-				temp.transform.localPosition = Vector2.zero;
+                weaponObject = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/MachineGun")) as GameObject;
+				this.CurrentWeapon = weaponObject.GetComponent<WeaponBase>();
+				weaponObject.transform.parent = weapon;
+				weaponObject.transform.localPosition = Vector2.zero;
 				this.CurrentWeapon.Init(this, WeaponType.MACHINEGUN);
 				break;
 			case 2:
-				temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/ShotGun")) as GameObject;
-				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
-				temp.transform.parent = weapon;
-				temp.transform.localPosition = Vector2.zero;
+				weaponObject = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/ShotGun")) as GameObject;
+				this.CurrentWeapon = weaponObject.GetComponent<WeaponBase>();
+				weaponObject.transform.parent = weapon;
+				weaponObject.transform.localPosition = Vector2.zero;
 				this.CurrentWeapon.Init(this, WeaponType.SHOTGUN);
 				break;
 			default:
-				temp = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
-				this.CurrentWeapon = temp.GetComponent<WeaponBase>();
-				temp.transform.parent = weapon;
-				temp.transform.localPosition = Vector2.zero;
+				weaponObject = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
+				this.CurrentWeapon = weaponObject.GetComponent<WeaponBase>();
+				weaponObject.transform.parent = weapon;
+				weaponObject.transform.localPosition = Vector2.zero;
 				this.CurrentWeapon.Init(this, WeaponType.PISTOL);
 				break;
 		}

@@ -93,18 +93,18 @@ public class ShotGun : WeaponBase
         for (int i = -2; i < 3; i++)
         {
             posEnd.y = posY + i * 2.5f;
-            BulletBase bb = GameManager.Instance.bulletPrefab.Spawn();
-            bb.transform.parent = CharacterManager.Instance.transform;
-            bb.transform.position = new Vector3(Turret.position.x, Turret.position.y, -0.1f);
-            bb.transform.localScale = new Vector3(1f, 1f, 1f);
-            bb.gameObject.SetActive(true);
-            bb.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, posEnd);
+            BulletBase bullet = GameManager.Instance.bulletPrefab.Spawn();
+            bullet.transform.parent = CharacterManager.Instance.transform;
+            bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, -0.1f);
+            bullet.transform.localScale = new Vector3(1f, 1f, 1f);
+            bullet.gameObject.SetActive(true);
+            bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, posEnd);
 
-            // bb has already been used above, so a null pool result would fail before reaching
+            // The bullet has already been used above, so a null pool result would fail before reaching
             // this check.
-            if (bb != null)
+            if (bullet != null)
             {
-                BulletManager.Instance.AddBulletList(bb);
+                BulletManager.Instance.AddBulletList(bullet);
             }
         }
     }
