@@ -46,15 +46,14 @@ public class Bow : WeaponBase
 		base.Update();
         if (this.Target != null)
         {
-            if (base.transform.parent.position.x > this.Target.transform.position.x)
+            if (base.transform.parent.position.x > this.Target.position.x)
             {
-                // 57.29578 converts radians to degrees. The 30 degree offset tilts the bow toward
-                // the player.
-                base.transform.parent.eulerAngles = new Vector3(0f, 180f, -Mathf.Atan2(base.transform.parent.position.y - CharacterManager.Instance.player.transform.position.y, base.transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * 57.29578f + 30f);
+                // The 30 degree offset tilts the bow toward the player.
+                base.transform.parent.eulerAngles = new Vector3(0f, 180f, -Mathf.Atan2(base.transform.parent.position.y - CharacterManager.Instance.player.transform.position.y, base.transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * Mathf.Rad2Deg + 30f);
             }
             else
             {
-                base.transform.parent.eulerAngles = new Vector3(0f, 180f, Mathf.Atan2(base.transform.parent.position.y - CharacterManager.Instance.player.transform.position.y, base.transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * 57.29578f + 180f + 30f);
+                base.transform.parent.eulerAngles = new Vector3(0f, 180f, Mathf.Atan2(base.transform.parent.position.y - CharacterManager.Instance.player.transform.position.y, base.transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * Mathf.Rad2Deg + 180f + 30f);
             }
         }
 	}

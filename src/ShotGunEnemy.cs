@@ -171,7 +171,7 @@ public class ShotGunEnemy : BaseEnemy
         HpBar.gameObject.SetActive(true);
         // The clip rect shifts left by the lost fraction: 95 max and 47.5 current gives x = -0.5,
         // showing half the bar.
-        HpBarContent.ClipRect = new Rect(CurrentHp / (float)MaxHP - 1, 0f, 1f, 1f);
+        HpBarContent.ClipRect = new Rect(CurrentHp / MaxHP - 1, 0f, 1f, 1f);
         if (CurrentHp <= 0)
         {
             // Setting DIED through the property starts the death sequence exactly once.

@@ -154,7 +154,7 @@ public class SniperEnemy : BaseEnemy
         CurrentHp -= damage;
         HpBar.gameObject.SetActive(true);
         // Example: at 95 max and 19 current, x = -0.8 and only a fifth of the bar shows.
-        HpBarContent.ClipRect = new Rect(CurrentHp / (float)MaxHP - 1, 0f, 1f, 1f);
+        HpBarContent.ClipRect = new Rect(CurrentHp / MaxHP - 1, 0f, 1f, 1f);
         if (CurrentHp <= 0)
         {
             CurrentActionType = ActionType.DIED;

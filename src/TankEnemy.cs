@@ -163,7 +163,7 @@ public class TankEnemy : BaseEnemy
 
         CurrentHp -= damage;
         HpBar.gameObject.SetActive(true);
-        HpBarContent.ClipRect = new Rect(CurrentHp / (float)MaxHP - 1, 0f, 1f, 1f);
+        HpBarContent.ClipRect = new Rect(CurrentHp / MaxHP - 1, 0f, 1f, 1f);
         if (CurrentHp <= 0)
         {
             CurrentActionType = ActionType.DIED;

@@ -38,16 +38,15 @@ public class TankRocket : WeaponBase
         // rotation.
         if (Target != null)
         {
-            if (transform.parent.position.x > Target.transform.position.x)
+            if (transform.parent.position.x > Target.position.x)
             {
-                // 57.29578 converts radians to degrees.
                 transform.parent.eulerAngles = new Vector3(0f, 180f, -Mathf.Atan2(transform.parent.position.y - CharacterManager.Instance.player.transform.position.y,
-                    transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * 57.29578f + 40f);
+                    transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * Mathf.Rad2Deg + 40f);
             }
             else
             {
                 transform.parent.eulerAngles = new Vector3(0f, 180f, Mathf.Atan2(transform.parent.position.y - CharacterManager.Instance.player.transform.position.y,
-                        transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * 57.29578f + 180f + 40f);
+                        transform.parent.position.x - CharacterManager.Instance.player.transform.position.x) * Mathf.Rad2Deg + 180f + 40f);
             }
         }
     }

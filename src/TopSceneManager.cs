@@ -24,7 +24,7 @@ public class TopSceneManager : MonoBehaviour
 	public ExitDialog mPanelExit;
 	public GameObject start;
 	public UILabel lbInfo;
-	private string strInfo;
+	private string loadingText;
 	
 	private Color mColor = Color.white;
 	private float mVolumeEffect = 1;
@@ -35,9 +35,9 @@ public class TopSceneManager : MonoBehaviour
 	}
 	void Start ()
 	{
-		LanguageType ltype = LocalizationManager.Instance.GetCurrentLanguage ();
+		LanguageType languageType = LocalizationManager.Instance.GetCurrentLanguage ();
 		// Unknown languages fall back to English.
-		switch (ltype) {
+		switch (languageType) {
 		case LanguageType.JAPANESE:
 			LocalizationManager.Instance.SetLocalTextInGame(LanguageType.JAPANESE);
 			break;
@@ -91,7 +91,7 @@ public class TopSceneManager : MonoBehaviour
 	
 	private void SetLocalText ()
 	{
-		strInfo = LocalizationManager.Instance.TextInGame.loading;
+		loadingText = LocalizationManager.Instance.TextInGame.loading;
 	}
 
 	public void InitSetting(){
@@ -175,7 +175,7 @@ public class TopSceneManager : MonoBehaviour
 		sceneLoadingOperation.allowSceneActivation = false;
 
 		while (!sceneLoadingOperation.isDone && sceneLoadingOperation.progress < .9f) {
-			lbInfo.text = strInfo + " " + ((int)(sceneLoadingOperation.progress * 100)) + "%";
+			lbInfo.text = loadingText + " " + ((int)(sceneLoadingOperation.progress * 100)) + "%";
 			yield return new WaitForEndOfFrame ();
 		}
 		

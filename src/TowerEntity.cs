@@ -63,9 +63,9 @@ public class TowerEntity : FenceEntity_Scripts
 
 		// The loaded prefab is the gift box; it is placed 10 units above the tower under the same
 		// parent.
-		GameObject smokePrefab = MyPrefabManager.GetCommonPrefabPath ("BoxGift") as GameObject;
-		var go = Instantiate (smokePrefab) as GameObject;
-		go.transform.parent = this.transform.parent;
-		go.transform.localPosition = new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y + 10, this.transform.localPosition.z);
+		GameObject boxGiftPrefab = MyPrefabManager.GetCommonPrefabPath ("BoxGift") as GameObject;
+		var boxGift = Instantiate (boxGiftPrefab) as GameObject;
+		boxGift.transform.parent = this.transform.parent;
+		boxGift.transform.localPosition = new Vector3 (this.transform.localPosition.x, this.transform.localPosition.y + 10, this.transform.localPosition.z);
 	}
 }

@@ -114,30 +114,30 @@ public class TutorialDialog : MonoBehaviour {
 		{
 			BtnContent.text = LocalizationManager.Instance.TextInGame.tut_btn_skip;
 		}
-        GameObject obj = null;
+        GameObject atlasPrefab = null;
 
         // Each language has its own atlas prefab; any language without a case uses the English
         // one.
         switch (LocalizationManager.Instance.GetCurrentLanguage())
         {
             case LanguageType.ENGLISH:
-                obj = MyPrefabManager.GetHUDPrefabPath("Tutorial_Pre") as GameObject;
+                atlasPrefab = MyPrefabManager.GetHUDPrefabPath("Tutorial_Pre") as GameObject;
                 break;
             case LanguageType.JAPANESE:
-                obj = MyPrefabManager.GetHUDPrefabPath("Tutorialjp_Pre") as GameObject;
+                atlasPrefab = MyPrefabManager.GetHUDPrefabPath("Tutorialjp_Pre") as GameObject;
                 break;
             case LanguageType.CHINESE:
-                obj = MyPrefabManager.GetHUDPrefabPath("Tutorialcn_Pre") as GameObject;
+                atlasPrefab = MyPrefabManager.GetHUDPrefabPath("Tutorialcn_Pre") as GameObject;
                 break;
             case LanguageType.VIETNAMESE:
-                obj = MyPrefabManager.GetHUDPrefabPath("Tutorialvn_Pre") as GameObject;
+                atlasPrefab = MyPrefabManager.GetHUDPrefabPath("Tutorialvn_Pre") as GameObject;
                 break;
             default:
-                obj = MyPrefabManager.GetHUDPrefabPath("Tutorial_Pre") as GameObject;
+                atlasPrefab = MyPrefabManager.GetHUDPrefabPath("Tutorial_Pre") as GameObject;
                 break;
         }
 
-        ImageContent.atlas = obj.GetComponent<UIAtlas>();
+        ImageContent.atlas = atlasPrefab.GetComponent<UIAtlas>();
 
         // The sprite names in each case must exist in every language atlas. Indices outside 0..4
         // leave the labels and sprite unchanged.

@@ -31,8 +31,8 @@ public static class Util {
 	    pos.x = Mathf.Clamp01(pos.x / Screen.width);
 	    pos.y = Mathf.Clamp01(pos.y / Screen.height);
 	
-	    Vector3 vec = GameManager.Instance.gameCamera.ViewportToWorldPoint(pos);
-	    return localSpace.InverseTransformPoint(vec);
+	    Vector3 worldPoint = GameManager.Instance.gameCamera.ViewportToWorldPoint(pos);
+	    return localSpace.InverseTransformPoint(worldPoint);
 	}
 	#endregion
 	

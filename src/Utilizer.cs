@@ -221,9 +221,6 @@ public class Utilizer : MonoBehaviour {
             screenFadeDuration = fadingDuration;
         }
         
-        Vector3 currentLocalPosition = DimCover.transform.localPosition;
-        DimCover.transform.localPosition = currentLocalPosition;
-        
         UITexture UITexDimCover = DimCover.GetComponent<UITexture>();
 
         if (UITexDimCover != null)
@@ -298,7 +295,7 @@ public class Utilizer : MonoBehaviour {
     {
         if(objectToDestroy != null)
         {
-            Destroy(objectToDestroy.gameObject);
+            Destroy(objectToDestroy);
         }
     }
 }

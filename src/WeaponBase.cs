@@ -242,8 +242,8 @@ public class WeaponBase : WeaponStatus
         // The fire delay drops 5% per level and is divided by 40, then rounded to 0.1. For
         // example, 100 at level 1 gives 2.5, and at level 11 it gives 50/40, which rounds to 1.2
         // (1.25 rounds to even). Past level 21 it would go negative, hence the clamp.
-        double timeFire = System.Math.Round((((double)inputs[4] - ((double)Level - 1) * (double)inputs[4] / 20f) / 40f), 1);
-        TimeToNextAttack = float.Parse((timeFire).ToString());
+        double timeFire = System.Math.Round((((double)inputs[4] - (Level - 1) * (double)inputs[4] / 20f) / 40f), 1);
+        TimeToNextAttack = float.Parse(timeFire.ToString());
         if (TimeToNextAttack < 0f)
         {
             TimeToNextAttack = 0f;
@@ -252,8 +252,8 @@ public class WeaponBase : WeaponStatus
         inputs[5] = double.Parse(inputs[5].ToString());
         // Reload time drops 2.5% per level, rounded to 0.1. For example, 2.0 at level 5 gives 2.0
         // - 0.2 = 1.8.
-        double reload = System.Math.Round((((double)inputs[5] - ((double)Level - 1) * (double)inputs[5] / 40f)), 1);
-        ReloadTime = float.Parse((reload).ToString());
+        double reload = System.Math.Round((((double)inputs[5] - (Level - 1) * (double)inputs[5] / 40f)), 1);
+        ReloadTime = float.Parse(reload.ToString());
         if (ReloadTime < 0f)
         {
             ReloadTime = 0f;
@@ -352,12 +352,12 @@ public class WeaponBase : WeaponStatus
             if (MyTransform.parent.position.x > Target.position.x)
             {
                 parentTransform.eulerAngles = new Vector3(0f, 180f, -Mathf.Atan2(parentTransform.position.y - Target.position.y,
-                    parentTransform.position.x - Target.position.x) * 57.29578f);
+                    parentTransform.position.x - Target.position.x) * Mathf.Rad2Deg);
             }
             else
             {
                 parentTransform.eulerAngles = new Vector3(0f, 180f, Mathf.Atan2(parentTransform.position.y - Target.position.y,
-                    parentTransform.position.x - Target.position.x) * 57.29578f + 180f);
+                    parentTransform.position.x - Target.position.x) * Mathf.Rad2Deg + 180f);
             }
         }
 
@@ -387,11 +387,11 @@ public class WeaponBase : WeaponStatus
         // angle stays within a usable range on either side.
         if (posThis.x > targetPosPixel.x)
         {
-            MyTransform.parent.eulerAngles = new Vector3(0f, 180f, -Mathf.Atan2(posThis.y - targetPosPixel.y, posThis.x - targetPosPixel.x) * 57.29578f);
+            MyTransform.parent.eulerAngles = new Vector3(0f, 180f, -Mathf.Atan2(posThis.y - targetPosPixel.y, posThis.x - targetPosPixel.x) * Mathf.Rad2Deg);
         }
         else
         {
-            MyTransform.parent.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(posThis.y - targetPosPixel.y, posThis.x - targetPosPixel.x) * (57.29578f) - 180f);
+            MyTransform.parent.eulerAngles = new Vector3(0f, 0f, Mathf.Atan2(posThis.y - targetPosPixel.y, posThis.x - targetPosPixel.x) * Mathf.Rad2Deg - 180f);
         }
     }
 
@@ -429,8 +429,8 @@ public class WeaponBase : WeaponStatus
 
     public virtual void HandleWhenPlayerDied()
     {
-        Hashtable hashtable = iTween.Hash("z", -30f, "easetype", iTween.EaseType.easeOutElastic, "time", 0.5f);
-        iTween.RotateTo(gameObject, hashtable);
+        Hashtable rotateOption = iTween.Hash("z", -30f, "easetype", iTween.EaseType.easeOutElastic, "time", 0.5f);
+        iTween.RotateTo(gameObject, rotateOption);
     }
 
     /// <summary>

@@ -8,9 +8,9 @@ public static class WeaponDataTemp
     public static int LevelMax = 30;
 
 	/// <summary>
-	/// Slot order: 0 int damage, 1 float, 2 int magazine, 3 float, 4 float speed, 5 float range,
-	/// 6..8 bools, 9 the type. Callers cast by position, so types and order must not change. A new
-	/// array is built on each call, so callers may change it.
+	/// Slot order: 0 int damage, 1 float speed, 2 int magazine, 3 float range, 4 float time to the
+	/// next attack, 5 float reload time, 6..8 bools, 9 the type. Callers cast by position, so types
+	/// and order must not change. A new array is built on each call, so callers may change it.
 	/// </summary>
 	public static object[] GetWeaponData (WeaponType weaponType)
 	{
@@ -107,38 +107,38 @@ public static class WeaponDataTemp
         weaponData[4] = double.Parse(weaponData[4].ToString());
         // Slot 4 drops 2.5% of its base per level and is cut, not rounded, to one decimal: 10 at
         // level 5 gives 9.0.
-        string str1 = ((double)weaponData[4] - (level - 1) * (double)weaponData[4] / 40).ToString(System.Globalization.CultureInfo.InvariantCulture);
-        if(str1.IndexOf(".") > 0 && str1.Length > (str1.IndexOf(".") + 2))
+        string timeToNextAttackText = ((double)weaponData[4] - (level - 1) * (double)weaponData[4] / 40).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        if(timeToNextAttackText.IndexOf(".") > 0 && timeToNextAttackText.Length > (timeToNextAttackText.IndexOf(".") + 2))
         {
-            str1 = str1.Remove(str1.IndexOf(".") + 2);
+            timeToNextAttackText = timeToNextAttackText.Remove(timeToNextAttackText.IndexOf(".") + 2);
         }
 
-        double speed = double.Parse(str1, System.Globalization.CultureInfo.InvariantCulture);
-        // At LevelMax 30 the speed reaches 27.5% of its base, so this floor at 0 only matters if
-        // the rate changes.
-        if(speed < 0)
+        double timeToNextAttack = double.Parse(timeToNextAttackText, System.Globalization.CultureInfo.InvariantCulture);
+        // At LevelMax 30 the time to the next attack reaches 27.5% of its base, so this floor at 0
+        // only matters if the rate changes.
+        if(timeToNextAttack < 0)
         {
-            speed = 0;
+            timeToNextAttack = 0;
         }
 
         weaponData[5] = double.Parse(weaponData[5].ToString());
-        // Range drops 1.5% of its base per level: 3 at level 11 gives 2.55, cut to 2.5.
-        string str2 = ((double)weaponData[5] - (level - 1) * (double)weaponData[5] / 200 * 3).ToString(System.Globalization.CultureInfo.InvariantCulture);
-        if (str2.IndexOf(".") > 0 && str2.Length > (str2.IndexOf(".") + 2))
+        // The reload time drops 1.5% of its base per level: 3 at level 11 gives 2.55, cut to 2.5.
+        string reloadTimeText = ((double)weaponData[5] - (level - 1) * (double)weaponData[5] / 200 * 3).ToString(System.Globalization.CultureInfo.InvariantCulture);
+        if (reloadTimeText.IndexOf(".") > 0 && reloadTimeText.Length > (reloadTimeText.IndexOf(".") + 2))
         {
-            str2 = str2.Remove(str2.IndexOf(".") + 2);
+            reloadTimeText = reloadTimeText.Remove(reloadTimeText.IndexOf(".") + 2);
         }
-        double range = double.Parse(str2, System.Globalization.CultureInfo.InvariantCulture);
-        if (range < 0)
+        double reloadTime = double.Parse(reloadTimeText, System.Globalization.CultureInfo.InvariantCulture);
+        if (reloadTime < 0)
         {
-            range = 0;
+            reloadTime = 0;
         }
 
         weaponData[0] = damage;
         weaponData[2] = magazine;
         // Written back as floats so callers can cast slots 4 and 5 with (float).
-        weaponData[4] = float.Parse(speed.ToString());
-        weaponData[5] = float.Parse(range.ToString());
+        weaponData[4] = float.Parse(timeToNextAttack.ToString());
+        weaponData[5] = float.Parse(reloadTime.ToString());
 
 		return weaponData;
 	}

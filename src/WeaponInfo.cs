@@ -102,11 +102,11 @@ public class WeaponInfo : WeaponStatus
         // Indexes 0, 2, 4 and 5 hold attack, bullet max, attack interval and reload time. These
         // are unboxing casts, so each element must be exactly int or float as cast, or an
         // InvalidCastException is thrown.
-        object[] obj = WeaponDataTemp.GetWeaponDataByLevel(level, weaponType);      
-        Attack = (int)obj[0];       
-        TimeToNextAttack = (float)obj[4];
-        BulletMax = (int)obj[2];
-        ReloadTime = (float)obj[5];
+        object[] weaponData = WeaponDataTemp.GetWeaponDataByLevel(level, weaponType);      
+        Attack = (int)weaponData[0];       
+        TimeToNextAttack = (float)weaponData[4];
+        BulletMax = (int)weaponData[2];
+        ReloadTime = (float)weaponData[5];
         if (PanelWeaponUpgrade != null)
         {
             this.mPanelWeaponUpgrade = PanelWeaponUpgrade;
@@ -243,12 +243,12 @@ public class WeaponInfo : WeaponStatus
         if (lblName.Equals("LblPrice"))
         {
             int number = int.Parse(text);
-            text = number.ToString("N0",CultureInfo.InvariantCulture).ToString();
+            text = number.ToString("N0",CultureInfo.InvariantCulture);
         }
-        Transform transchild=Utilizer.FindChildByName(this.transform, lblName);
-        if(transchild!=null)
+        Transform labelTransform=Utilizer.FindChildByName(this.transform, lblName);
+        if(labelTransform!=null)
         {
-            UILabel lbl = transchild.GetComponent<UILabel>();
+            UILabel lbl = labelTransform.GetComponent<UILabel>();
             lbl.text = text;
         }
     }
