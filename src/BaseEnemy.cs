@@ -424,12 +424,12 @@ public class BaseEnemy : CharacterEntity
 		base.DoUpdate();
 		if(CurrentActionType!=ActionType.DIED && CurrentActionType!=ActionType.FREEZE)	
 		{
-			Vector3 p=GameManager.Instance.gameCamera.WorldToScreenPoint(this.MyTransform.position);
+			Vector3 screenPoint=GameManager.Instance.gameCamera.WorldToScreenPoint(this.MyTransform.position);
 			// Attacks only while on screen horizontally; off the left edge, the hold distance
 			// shrinks by 0.1 per update down to a floor of 10.
-			if(p.x>0 && p.x<Screen.width)
+			if(screenPoint.x>0 && screenPoint.x<Screen.width)
 				Attack();
-			else if(p.x<=0 && DistanceToTarget>10) DistanceToTarget -= 0.1f;
+			else if(screenPoint.x<=0 && DistanceToTarget>10) DistanceToTarget -= 0.1f;
 		}
 		// kiem tra neu enemy di qua player thi xoa di
 		if (this.MyTransform.position.x < TargetTransform.position.x - 75) {

@@ -133,11 +133,11 @@ public class BowEnemy : BaseEnemy
 		
 		if (ElapsedTimeToNextShoot > TimeToNextShoot) {
 			ElapsedTimeToNextShoot = 0;
-			Vector3 vec = TargetTransform.position;
+			Vector3 playerPos = TargetTransform.position;
 			// Aim gets up to ±2 units of vertical spread.
-			vec = new Vector2 (vec.x, Random.Range (vec.y - 2, vec.y + 2));
+			playerPos = new Vector2 (playerPos.x, Random.Range (playerPos.y - 2, playerPos.y + 2));
 
-			CurrentWeapon.CreateBullet(vec);
+			CurrentWeapon.CreateBullet(playerPos);
 			
 			TimeToNextShoot = Random.Range (MinTimeAttack, MaxTimeAttack);
 		}

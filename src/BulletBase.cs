@@ -139,8 +139,8 @@ public class BulletBase : MonoBehaviour
         }
 
         // Off the sides or the bottom of the screen; an arc may rise above the top and come back.
-        Vector3 p = GameManager.Instance.gameCamera.WorldToScreenPoint(position);
-        if (p.x < 0 || p.x > Screen.width || p.y < 0)
+        Vector3 screenPoint = GameManager.Instance.gameCamera.WorldToScreenPoint(position);
+        if (screenPoint.x < 0 || screenPoint.x > Screen.width || screenPoint.y < 0)
             RemoveBullet(null);
     }
 
@@ -201,7 +201,8 @@ public class BulletBase : MonoBehaviour
 
     /// <summary>
     /// Ends the shot after it hit target (null: nothing, or the fence it stuck in broke). An arrow
-    /// or shuriken stays in a fence or barrel, whose RemoveFence removes it when it breaks.
+    /// or shuriken stays in a fence or barrel, whose RemoveFence or RemoveBarrel removes it when it
+    /// breaks.
     /// </summary>
     public void RemoveBullet(CharacterEntity target)
     {

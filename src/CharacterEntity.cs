@@ -272,11 +272,11 @@ public class CharacterEntity : MonoBehaviour {
 			if((this as BaseEnemy).CurrentEnemyType == EnemyType.ROBOT_ENEMY 
 	      			|| (this as BaseEnemy).CurrentEnemyType == EnemyType.TANK_ENEMY 
 	         			|| (this as BaseEnemy).CurrentEnemyType == EnemyType.MOTOBIKE_ENEMY){
-			GameObject temp = Instantiate(shootToSteelEffect) as GameObject;
-			temp.transform.parent = transform;
-			temp.transform.position = new Vector2(contactPoint.x, contactPoint.y);
-			temp.SetActive(true);
-			temp.GetComponent<ParticleSystem>().Play();
+			GameObject hitEffect = Instantiate(shootToSteelEffect) as GameObject;
+			hitEffect.transform.parent = transform;
+			hitEffect.transform.position = new Vector2(contactPoint.x, contactPoint.y);
+			hitEffect.SetActive(true);
+			hitEffect.GetComponent<ParticleSystem>().Play();
 			AudioManager.Instance.PlayBulletSound();
 		}
 	}

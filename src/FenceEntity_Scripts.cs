@@ -7,7 +7,7 @@ using System.Collections;
 /// </summary>
 public class FenceEntity_Scripts : BaseEnemy {
 	Collider[] hitColliders;
-	ArrayList character;
+	ArrayList heldCharacters;
 	CharacterEntity characterEntity;
 	public Transform posTrigger;
 	float radius = 10;
@@ -39,7 +39,7 @@ public class FenceEntity_Scripts : BaseEnemy {
 		CurrentAnimator.StopAndResetFrame();		
 		GetComponent<tk2dSprite>().color = Color.white;
 		rigidbody.isKinematic = false;
-		character = new ArrayList();
+		heldCharacters = new ArrayList();
 		MapManager.Instance.ListObstructions.Add(MyTransform);
 	}
 
@@ -85,7 +85,7 @@ public class FenceEntity_Scripts : BaseEnemy {
 		else if (LayerMask.LayerToName(collision.gameObject.layer).Equals("Player"))
 		{
 			characterEntity = collision.gameObject.GetComponent<CharacterEntity>();
-			character.Add(characterEntity);
+			heldCharacters.Add(characterEntity);
 			// Each player that touches the fence is held with ForceStop until RemoveFence releases
 			// it.
 			characterEntity.ForceStop = true;
@@ -107,10 +107,10 @@ public class FenceEntity_Scripts : BaseEnemy {
 	/// the obstruction list.
 	/// </summary>
 	void RemoveFence(){
-		for(int i = 0; i < character.Count; i++)
+		for(int i = 0; i < heldCharacters.Count; i++)
 		{
-			if(character[i] as CharacterEntity != null)
-				((CharacterEntity)character[i]).ForceStop = false;
+			if(heldCharacters[i] as CharacterEntity != null)
+				((CharacterEntity)heldCharacters[i]).ForceStop = false;
 		}
 		
 		foreach(Transform trans in transform){

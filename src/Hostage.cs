@@ -180,7 +180,7 @@ public class Hostage : CharacterEntity
     {
 
         // choose closer enemy
-        if (targetEnemy == null || (targetEnemy != null && targetEnemy.CurrentHp <= 0))
+        if (targetEnemy == null || targetEnemy.CurrentHp <= 0)
         {
             int index = 0;
 
@@ -207,17 +207,17 @@ public class Hostage : CharacterEntity
         // this one joins.
         if (CharacterManager.Instance.ListHostage.size == 10)
         {
-            CharacterEntity maxHostage = CharacterManager.Instance.ListHostage[0];
+            CharacterEntity weakestHostage = CharacterManager.Instance.ListHostage[0];
 
             foreach (CharacterEntity hostage in CharacterManager.Instance.ListHostage)
             {
-                if (hostage.CurrentHp < maxHostage.CurrentHp)
+                if (hostage.CurrentHp < weakestHostage.CurrentHp)
                 {
-                    maxHostage = hostage;
+                    weakestHostage = hostage;
                 }
             }
 
-            (maxHostage as Hostage).ForceGoHome();
+            (weakestHostage as Hostage).ForceGoHome();
         }
 
         isFreedom = true;

@@ -126,9 +126,8 @@ public class MachineEnemy : BaseEnemy
 		
 		if (ElapsedTimeToNextShoot > TimeToNextShoot) {
 			ElapsedTimeToNextShoot = 0;
-			Vector3 vec = TargetTransform.position;
 			// Shots aim straight at the target position with no spread.
-			CurrentWeapon.CreateBullet(vec);
+			CurrentWeapon.CreateBullet(TargetTransform.position);
 			
 			TimeToNextShoot = Random.Range (MinTimeAttack, MaxTimeAttack);
 		}

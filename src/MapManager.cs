@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 public class MapManager : MonoBehaviour {
 
-    List<PlayerWithScore> listScoreMap;
-    BetterList<GameObject> listRankingPlayer;
+    List<PlayerWithScore> listScores;
+    BetterList<GameObject> listScoreMaps;
 
     PlayerWithScore nearestScore;
     public static MapManager Instance { get; private set; }
@@ -21,8 +21,8 @@ public class MapManager : MonoBehaviour {
     void Awake()
     {
         Instance = this;
-        listRankingPlayer = new BetterList<GameObject>();
-        listScoreMap = new List<PlayerWithScore>();
+        listScoreMaps = new BetterList<GameObject>();
+        listScores = new List<PlayerWithScore>();
 		listObstructions = new BetterList<Transform> ();
     }
 
@@ -45,13 +45,12 @@ public class MapManager : MonoBehaviour {
         if (SaveManager.ListScore.Count > 0)
         {
             ClearScoreMap();
-            List<PlayerWithScore> _list = SaveManager.ListScore;
-            foreach (PlayerWithScore _item in _list)
+            foreach (PlayerWithScore score in SaveManager.ListScore)
             {
-                listScoreMap.Add(_item);
+                listScores.Add(score);
             }
             isGotListScoreMap = true;
-            sizeOfListScores = listScoreMap.Count;
+            sizeOfListScores = listScores.Count;
             // Starts one past the end so the first CreateScoreMap decrements to the last entry.
             nearestScoreIndex = sizeOfListScores;
             if (CharacterManager.Instance.player.CurrentActionType != ActionType.DIED)
@@ -82,20 +81,20 @@ public class MapManager : MonoBehaviour {
 
         if (nearestScoreIndex < 0)
             return;
-        nearestScore = listScoreMap[nearestScoreIndex];
+        nearestScore = listScores[nearestScoreIndex];
 
         GameObject scoreMap = Instantiate(scoreMapAsset) as GameObject;
-        scoreMap.transform.parent = GameManager.Instance.gameCamera.transform; ;
+        scoreMap.transform.parent = GameManager.Instance.gameCamera.transform;
         // Spawned at the right edge, half screen height, parented to the camera so it moves with
         // the view.
         scoreMap.transform.position = GameManager.Instance.gameCamera.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height / 2, 0));
 
-        ScoreMap _sm = scoreMap.GetComponent<ScoreMap>();
-        _sm.Init(nearestScore, this);
+        ScoreMap marker = scoreMap.GetComponent<ScoreMap>();
+        marker.Init(nearestScore, this);
 
-        listRankingPlayer.Add(_sm.gameObject);
+        listScoreMaps.Add(marker.gameObject);
         // Requests a 60 by 60 profile picture into the marker's texture.
-        FacebookManager.Instance.GetAvartarById(nearestScore.user.id, _sm.AvatarTexture, 60, 60);
+        FacebookManager.Instance.GetAvartarById(nearestScore.user.id, marker.AvatarTexture, 60, 60);
     }
 
     /// <summary>
@@ -104,18 +103,18 @@ public class MapManager : MonoBehaviour {
     /// </summary>
     void ClearScoreMap()
     {
-        for (int i = 0; i < listRankingPlayer.size; i++)
+        for (int i = 0; i < listScoreMaps.size; i++)
         {
-            Destroy(listRankingPlayer[i]);
+            Destroy(listScoreMaps[i]);
         }
-        if (listRankingPlayer.size > 0)
+        if (listScoreMaps.size > 0)
         {
-            listRankingPlayer.Clear();
+            listScoreMaps.Clear();
         }
 
-        if (listScoreMap.Count > 0)
+        if (listScores.Count > 0)
         {
-            listScoreMap.Clear();
+            listScores.Clear();
         }
     }
 }

@@ -85,9 +85,9 @@ public class MotobikeEnemy : BaseEnemy {
 			}
 		}
 
-		Vector3 sp = GameManager.Instance.gameCamera.WorldToScreenPoint(this.MyTransform.position);
+		Vector3 screenPoint = GameManager.Instance.gameCamera.WorldToScreenPoint(this.MyTransform.position);
 		// Engine sound plays only while the rider is inside the horizontal screen bounds.
-		if(sp.x > 0 && sp.x < Screen.width)
+		if(screenPoint.x > 0 && screenPoint.x < Screen.width)
 		{
 			AudioManager.Instance.PlayActionSound(CharacterType.ENEMY, EnemyType.MOTOBIKE_ENEMY, CurrentActionType);
 		}
@@ -137,10 +137,10 @@ public class MotobikeEnemy : BaseEnemy {
 				{
 					this.ElapsedTimeToNextShoot = 0;
 
-					Vector3 temp = this.TargetTransform.position;
+					Vector3 playerPos = this.TargetTransform.position;
 					// Aims at the player's x, with y spread 2 units either way.
-					temp = new Vector2(temp.x, UnityEngine.Random.Range(temp.y - 2, temp.y + 2));
-					this.CurrentWeapon.CreateBullet(temp);
+					playerPos = new Vector2(playerPos.x, UnityEngine.Random.Range(playerPos.y - 2, playerPos.y + 2));
+					this.CurrentWeapon.CreateBullet(playerPos);
 					
 					this.TimeToNextShoot = UnityEngine.Random.Range (MinTimeAttack, MaxTimeAttack);
 				}
@@ -249,8 +249,8 @@ public class MotobikeEnemy : BaseEnemy {
 			{
 				if(this.Wait == false)
 				{
-					// While waiting, the attack range grows by MinDistanceToObstruction; line 239
-					// takes the same amount back, so the two must stay paired.
+					// While waiting, the attack range grows by MinDistanceToObstruction; the else
+					// branch below takes the same amount back, so the two must stay paired.
 					this.DistanceToTarget += this.MinDistanceToObstruction;
 					this.Wait = true;
 					this.CurrentActionType = ActionType.IDLE;

@@ -13,7 +13,7 @@ public class OilEntity : CharacterEntity {
 		tk2dClippedSprite HpBarContent;
 	
 		Collider[] hitColliders;
-		ArrayList character;
+		ArrayList heldCharacters;
 		CharacterEntity characterEntity;
 		tk2dSprite CurrentSprite;	
 		public Transform posTrigger;
@@ -57,7 +57,7 @@ public class OilEntity : CharacterEntity {
 			rigidbody.drag = 20;
 			HpBarContent.transform.parent.gameObject.SetActive(false);
 			rigidbody.isKinematic = false;
-			character = new ArrayList();
+			heldCharacters = new ArrayList();
 			mExplode = MyPrefabManager.GetCommonPrefabPath("ExplosionBig") as GameObject;
 			// centerOfMass must be assigned in the inspector, or Init throws.
 			rigidbody.centerOfMass = centerOfMass.localPosition;
@@ -74,11 +74,11 @@ public class OilEntity : CharacterEntity {
 			// The HP bar clip runs from 0 at full HP to -1 at empty, as on the fence.
 			HpBarContent.ClipRect = new Rect(CurrentHp / MaxHP - 1, 0, 1,1);
 			
-			GameObject temp = Instantiate(ShootToSteelEffect) as GameObject;
-			temp.transform.parent = transform;
-			temp.transform.position = new Vector2(contactPoint.x, contactPoint.y);
-			temp.SetActive(true);
-			temp.GetComponent<ParticleSystem>().Play();
+			GameObject hitEffect = Instantiate(ShootToSteelEffect) as GameObject;
+			hitEffect.transform.parent = transform;
+			hitEffect.transform.position = new Vector2(contactPoint.x, contactPoint.y);
+			hitEffect.SetActive(true);
+			hitEffect.GetComponent<ParticleSystem>().Play();
 			
 			if(CurrentHp <= 0)
 			{
@@ -90,9 +90,8 @@ public class OilEntity : CharacterEntity {
 				Fire();
 				CurrentActionType = ActionType.DIED;
 				
-				LayerMask.LayerToName(gameObject.layer);
 				gameObject.layer = CharacterManager.Instance.player.gameObject.layer;
-				Invoke("RemoveFence", 1.5f);
+				Invoke("RemoveBarrel", 1.5f);
 			}
 			AudioManager.Instance.PlayBulletSound();
 		}
@@ -100,7 +99,6 @@ public class OilEntity : CharacterEntity {
 		void Fire(){
 			isFire = true;  
 			float sizeExplosion = 1;
-			float distance = radiusFire;
 			GameObject effect = Instantiate(mExplode) as GameObject;
 			effect.transform.parent = CharacterManager.Instance.transform;
 			effect.transform.position = new Vector3(transform.position.x, transform.position.y, -.1f);
@@ -109,16 +107,16 @@ public class OilEntity : CharacterEntity {
 	  
 			// Every collider in the sphere is checked. Those without a CharacterEntity pass null
 			// to GetHit and are skipped. A character with several colliders is hit once for each.
-			Collider[] _colliders = Physics.OverlapSphere(transform.position , distance);
-			for(int i = 0; i < _colliders.Length; i++){
-				CharacterEntity colliderCharacter = _colliders[i].gameObject.GetComponent<CharacterEntity>();
+			Collider[] colliders = Physics.OverlapSphere(transform.position , radiusFire);
+			for(int i = 0; i < colliders.Length; i++){
+				CharacterEntity colliderCharacter = colliders[i].gameObject.GetComponent<CharacterEntity>();
 		  
 				GetHit(colliderCharacter, true);
 				
 				// Explosion force is applied only to bodies with this barrel's exact object name,
 				// such as other barrels. The origin is jittered ±2 on x.
-				if(_colliders[i].rigidbody && _colliders[i].gameObject.name.Equals(gameObject.name)){
-			  		_colliders[i].rigidbody.AddExplosionForce(power * 100, transform.position + new Vector3(Random.Range(-2f, 2f), 0, 0), radius, 10);
+				if(colliders[i].rigidbody && colliders[i].gameObject.name.Equals(gameObject.name)){
+			  		colliders[i].rigidbody.AddExplosionForce(power * 100, transform.position + new Vector3(Random.Range(-2f, 2f), 0, 0), radius, 10);
 		  		}
 			}  
 	  
@@ -165,12 +163,12 @@ public class OilEntity : CharacterEntity {
 			{
 				StartCoroutine(IESetKinematic());
 				rigidbody.drag = 0;
-				HpBar.transform.localEulerAngles = new Vector3(-transform.localEulerAngles.x, -transform.localEulerAngles.x, -transform.localEulerAngles.z);
+				HpBar.localEulerAngles = new Vector3(-transform.localEulerAngles.x, -transform.localEulerAngles.x, -transform.localEulerAngles.z);
 			}
 			else if (LayerMask.LayerToName(collision.gameObject.layer).Equals("Player"))
 			{
 				characterEntity = collision.gameObject.GetComponent<CharacterEntity>();
-				character.Add(characterEntity);
+				heldCharacters.Add(characterEntity);
 				characterEntity.ForceStop = true;
 			}
 		}
@@ -184,11 +182,11 @@ public class OilEntity : CharacterEntity {
 		/// The same teardown as the fence: release held players, clear stuck bullets, then disable
 		/// and unregister.
 		/// </summary>
-		void RemoveFence(){
-			for(int i = 0; i < character.Count; i++)
+		void RemoveBarrel(){
+			for(int i = 0; i < heldCharacters.Count; i++)
 			{
-				if(character[i] as CharacterEntity != null)
-					((CharacterEntity)character[i]).ForceStop = false;
+				if(heldCharacters[i] as CharacterEntity != null)
+					((CharacterEntity)heldCharacters[i]).ForceStop = false;
 			}
 			
 			foreach(Transform trans in transform){
@@ -203,8 +201,8 @@ public class OilEntity : CharacterEntity {
 	
 		void OnDrawGizmos(){
 			Gizmos.color = new Color(1, 0, 0, 0.5F);
-			Gizmos.DrawSphere(posTrigger.transform.position, radius);
+			Gizmos.DrawSphere(posTrigger.position, radius);
 			Gizmos.color = new Color(1, 1, 1, 0.5F);
-			Gizmos.DrawSphere(posTrigger.transform.position, radiusFire);
+			Gizmos.DrawSphere(posTrigger.position, radiusFire);
 		}
 	}

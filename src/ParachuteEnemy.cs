@@ -141,9 +141,9 @@ public class ParachuteEnemy : BaseEnemy {
 		{
 			this.ElapsedTimeToNextShoot = 0;
 			
-			Vector3 temp = this.TargetTransform.position;
-			temp = new Vector2(temp.x, UnityEngine.Random.Range(temp.y - 2, temp.y + 2));
-			this.CurrentWeapon.CreateBullet(temp);
+			Vector3 playerPos = this.TargetTransform.position;
+			playerPos = new Vector2(playerPos.x, UnityEngine.Random.Range(playerPos.y - 2, playerPos.y + 2));
+			this.CurrentWeapon.CreateBullet(playerPos);
 			
 			this.TimeToNextShoot = UnityEngine.Random.Range (MinTimeAttack, MaxTimeAttack);
 		}
@@ -272,7 +272,7 @@ public class ParachuteEnemy : BaseEnemy {
 		{
 			base.InitWeapon ();
 
-			Transform tempTr = Utilizer.FindChildByName(MyTransform, "Weapon");
+			Transform weaponSlot = Utilizer.FindChildByName(MyTransform, "Weapon");
 			GameObject go;
 			
 			// Range with int bounds excludes 3, so default is never reached; pistol, machine gun
@@ -283,28 +283,28 @@ public class ParachuteEnemy : BaseEnemy {
 			case 0:
 				go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/PISTOL")) as GameObject;
 				this.CurrentWeapon = go.GetComponent<WeaponBase>();
-				go.transform.parent = tempTr;
+				go.transform.parent = weaponSlot;
 				go.transform.localPosition = Vector3.zero;
 				CurrentWeapon.Init(this, WeaponType.PISTOL);
 				break;
 			case 1:
 				go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/MACHINEGUN")) as GameObject;
 				this.CurrentWeapon = go.GetComponent<WeaponBase>();
-				go.transform.parent = tempTr;
+				go.transform.parent = weaponSlot;
 				go.transform.localPosition = Vector3.zero;
 				CurrentWeapon.Init(this, WeaponType.MACHINEGUN);
 				break;
 			case 2:
 				go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/SHOTGUN")) as GameObject;
 				this.CurrentWeapon = go.GetComponent<WeaponBase>();
-				go.transform.parent = tempTr;
+				go.transform.parent = weaponSlot;
 				go.transform.localPosition = Vector3.zero;
 				CurrentWeapon.Init(this, WeaponType.SHOTGUN);
 				break;
 			default:
 				go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/PISTOL")) as GameObject;
 				this.CurrentWeapon = go.GetComponent<WeaponBase>();
-				go.transform.parent = tempTr;
+				go.transform.parent = weaponSlot;
 				go.transform.localPosition = Vector3.zero;
 				CurrentWeapon.Init(this, WeaponType.PISTOL);
 				break;
@@ -345,7 +345,7 @@ public class ParachuteEnemy : BaseEnemy {
 			this.isHitOnAir = false;
 			// Fall damage is 250 per second in the air. Example: 0.4 s gives 100, which kills a 95
 			// HP enemy.
-			float damage = (this.elapsedTimeToGrounding * 250f) ;
+			float damage = this.elapsedTimeToGrounding * 250f;
 			this.elapsedTimeToGrounding = 0;
 			
 			if(damage > 0)

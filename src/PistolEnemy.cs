@@ -97,9 +97,9 @@ public class PistolEnemy : BaseEnemy {
 		{
 			this.ElapsedTimeToNextShoot = 0;
 			
-			Vector3 temp = this.TargetTransform.position;
-			temp = new Vector2(temp.x, UnityEngine.Random.Range(temp.y - 2, temp.y + 2));
-			this.CurrentWeapon.CreateBullet(temp);
+			Vector3 playerPos = this.TargetTransform.position;
+			playerPos = new Vector2(playerPos.x, UnityEngine.Random.Range(playerPos.y - 2, playerPos.y + 2));
+			this.CurrentWeapon.CreateBullet(playerPos);
 			
 			this.TimeToNextShoot = UnityEngine.Random.Range (MinTimeAttack, MaxTimeAttack);
 		}
@@ -197,10 +197,10 @@ public class PistolEnemy : BaseEnemy {
 		// A reused enemy keeps its existing pistol.
 		if(this.CurrentWeapon == null)
 		{
-			Transform tempTr = Utilizer.FindChildByName(MyTransform, "Weapon");
+			Transform weaponSlot = Utilizer.FindChildByName(MyTransform, "Weapon");
 			GameObject go = Instantiate(MyPrefabManager.GetObjectPrefabPath("Weapon/Pistol")) as GameObject;
 			this.CurrentWeapon = go.GetComponent<WeaponBase>();
-			go.transform.parent = tempTr;
+			go.transform.parent = weaponSlot;
 			go.transform.localPosition = Vector3.zero;
 			CurrentWeapon.Init(this, WeaponType.PISTOL);
 		}
