@@ -88,21 +88,21 @@ public class Bow : WeaponBase
 			if (this.CurrentCharacterType == CharacterType.PLAYER)
 			{
 				HUDManager.Instance.SetBulletCurrent(this.BulletCurrent);
-                this.UpdateEulerAngles(Util.BallisticVel((Vector3)posEnd, this.transform.position));
+                this.UpdateEulerAngles(Util.BallisticVel(posEnd, this.transform.position));
 			}
             PlayAttackSound();
             for (int index = 0; index < GetNumArrows(); index++)
             {
-                GameObject bullet = Instantiate(BulletAsset) as GameObject;
-                bullet.transform.parent = CharacterManager.Instance.transform;
-                bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, -.1f);
-                bullet.transform.localScale = new Vector3(1, 1, 1);
-                BulletBase bm = bullet.GetComponent<BulletBase>();
+                GameObject bulletObject = Instantiate(BulletAsset) as GameObject;
+                bulletObject.transform.parent = CharacterManager.Instance.transform;
+                bulletObject.transform.position = new Vector3(Turret.position.x, Turret.position.y, -.1f);
+                bulletObject.transform.localScale = new Vector3(1, 1, 1);
+                BulletBase bullet = bulletObject.GetComponent<BulletBase>();
                 // Arrows are spaced 2 units apart around the target, centred on it: 3 arrows give
                 // offsets -2, 0, 2 and 4 give -3, -1, 1, 3.
-                bm.InitData(Attack, Speed, Range, Penetration, Diffusion, base.transform, posEnd + (index - GetNumArrows() / 2 + ((GetNumArrows() % 2 == 0)?.5f:0)) * Vector2.right*2);
-                bullet.SetActive(true);
-                bullet.transform.localEulerAngles = new Vector3(bullet.transform.eulerAngles.x, bullet.transform.eulerAngles.y, Mathf.Atan2(Mathf.Abs(bullet.rigidbody.velocity.y), Mathf.Abs(bullet.rigidbody.velocity.x)) * Mathf.Rad2Deg);
+                bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, base.transform, posEnd + (index - GetNumArrows() / 2 + ((GetNumArrows() % 2 == 0)?.5f:0)) * Vector2.right*2);
+                bulletObject.SetActive(true);
+                bulletObject.transform.localEulerAngles = new Vector3(bulletObject.transform.eulerAngles.x, bulletObject.transform.eulerAngles.y, Mathf.Atan2(Mathf.Abs(bulletObject.rigidbody.velocity.y), Mathf.Abs(bulletObject.rigidbody.velocity.x)) * Mathf.Rad2Deg);
             }
 		}
 		yield return new WaitForSeconds(0.25f);

@@ -9,7 +9,7 @@ public class Cartouche : MonoBehaviour {
 	float tiltAroundZ;
 	bool finishInit;
 	float gravity;
-	float eulerAngles;
+	float spinStep;
 	bool isFalling;
 	float rangeMove;
 	bool isMoveToLeft;
@@ -18,8 +18,8 @@ public class Cartouche : MonoBehaviour {
 		isMoveToLeft = moveToLeft;
 		rangeMove = Random.Range(10f, 15f);
 		if(Random.Range(0,2) == 1)
-			eulerAngles = -10;
-		else eulerAngles = 10;
+			spinStep = -10;
+		else spinStep = 10;
 		isFalling = false;
 		finishInit = true;
 	}
@@ -27,7 +27,7 @@ public class Cartouche : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate () {
 		if(finishInit){
-			tiltAroundZ += eulerAngles;
+			tiltAroundZ += spinStep;
 			transform.rotation = Quaternion.Euler(0,0,tiltAroundZ );	
 			if(!isFalling){
 				// The impulse is added only once; isFalling stops it from being added on later
@@ -41,7 +41,7 @@ public class Cartouche : MonoBehaviour {
 			}
 		if(isFalling){
 			if(transform.position.y < -10)
-				ObjectPoolExtensions.Recycle<Cartouche>(this);
+				this.Recycle();
 			}
 	}
 }

@@ -32,11 +32,10 @@ public class CoinEntity : MonoBehaviour {
 			// Money is paid on the first touch; the collider then becomes a trigger so the same
 			// coin cannot be collected twice.
 			GameManager.Instance.Money += Money;
-			Vector3 position = transform.localPosition;
 			// The coin is reparented to the player and moved up 8 then down 3 in local space, so
 			// it follows the player while it plays.
 			transform.parent = collision.transform;
-			position = Vector3.zero;
+			Vector3 position = Vector3.zero;
 			transform.localPosition = position;
 			Vector3[] path = new Vector3[3];
 			path[0] = position;

@@ -71,11 +71,11 @@ public class DyingAlert : MonoBehaviour
         }
     }
 
-    public void PauseTween(bool yes)
+    public void PauseTween(bool enable)
     {
         if (isActive)
         {
-            tween.enabled = yes;
+            tween.enabled = enable;
         }
     }
     /// <summary>

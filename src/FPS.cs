@@ -15,14 +15,9 @@ public class FPS : MonoBehaviour {
     public GameObject Bg;
     public UILabel TxtValue;
 
-	private Vector3 initPos;
 	// Use this for initialization
 	void Start () {
 		timeleft = updateInterval;  
-        Vector3 bgPosition = Bg.transform.position;
-        Bg.transform.position = bgPosition;
-        Vector3 txtPosition = TxtValue.transform.position;
-        TxtValue.transform.position = txtPosition;
 	}
 	 
 	// Update is called once per frame
@@ -36,8 +31,7 @@ public class FPS : MonoBehaviour {
 		if( timeleft <= 0f ) {
 			// display two fractional digits (f2 format)
 			float fps = accum/frames;
-			string format = System.String.Format("{0:F2} FPS",fps);
-			TxtValue.text = format;
+			TxtValue.text = System.String.Format("{0:F2} FPS",fps);
 			
 			if(fps < 10)
 				TxtValue.color = Color.red;
@@ -52,7 +46,5 @@ public class FPS : MonoBehaviour {
 			accum = 0;
 			frames = 0;
 		}
-        initPos = transform.localPosition;
-        transform.localPosition = initPos;
 	}
 }

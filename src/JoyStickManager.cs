@@ -22,7 +22,7 @@ public class JoyStickManager : MonoBehaviour
     {
         // Releasing recentres the stick knob.
         selected = false;
-        mStick.transform.localPosition = Vector3.zero;
+        mStick.localPosition = Vector3.zero;
     }
 
     /// <summary>

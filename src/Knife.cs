@@ -54,12 +54,12 @@ public class Knife : WeaponBase
         PlayAttackSound();
         GameObject bulletObject = Instantiate(BulletAsset) as GameObject;
         bulletObject.transform.parent = CharacterManager.Instance.transform;
-        bulletObject.transform.position = new Vector3(Turret.position.x, (Turret.position).y, 0f);
+        bulletObject.transform.position = new Vector3(Turret.position.x, Turret.position.y, 0f);
         bulletObject.transform.localScale = new Vector3(1f, 1f, 1f);
         bulletObject.SetActive(true);
         BulletBase bullet = bulletObject.GetComponent<BulletBase>();
         // The turret's position is passed as the end point, keeping the hit object at the blade.
-        bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, (Vector2)Turret.position);
+        bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, Turret.position);
     }
     #endregion
 

@@ -38,30 +38,29 @@ public class LevelUpItem : BaseItem
         // Entries are weapon types per slot, with -1 marking an empty slot.
         int[] listActivedWeapon = SaveManager.MyProfile.ListActiveWeapon;
 
-        ArrayList totalActive = new ArrayList();
-        ArrayList totalActiveNonMax = new ArrayList();
+        ArrayList nonMaxWeaponTypes = new ArrayList();
+        ArrayList nonMaxSlots = new ArrayList();
         for (int i = 0; i < listActivedWeapon.Length; i++)
         {
             if (listActivedWeapon[i] > -1 && SaveManager.MyProfile.GetLevel((WeaponType)listActivedWeapon[i]) < WeaponDataTemp.LevelMax)
             {
-                totalActive.Add((int)listActivedWeapon[i]);
+                nonMaxWeaponTypes.Add(listActivedWeapon[i]);
                 // Stores the slot index alongside the type, so the same pick finds the matching
                 // player weapon and HUD slot.
-                totalActiveNonMax.Add(i);
+                nonMaxSlots.Add(i);
             }
 
         }
 
         // If every active weapon is at max level the item is used up with no effect.
-        if (totalActive.Count > 0)
+        if (nonMaxWeaponTypes.Count > 0)
         {
-            int weaponLUIndex = Random.Range(0, totalActive.Count);
-            int weaponTypeSelected = (int)totalActive[weaponLUIndex];
-            WeaponType weaponType = (WeaponType)weaponTypeSelected;
+            int weaponLUIndex = Random.Range(0, nonMaxWeaponTypes.Count);
+            WeaponType weaponType = (WeaponType)(int)nonMaxWeaponTypes[weaponLUIndex];
             int newLevel = SaveManager.MyProfile.GetLevel(weaponType) + 1;
 
             SaveManager.MyProfile.SetLevel(newLevel, weaponType);
-            int index = (int)totalActiveNonMax[weaponLUIndex];
+            int index = (int)nonMaxSlots[weaponLUIndex];
             WeaponBase weapon = (WeaponBase)CharacterManager.Instance.player.WeaponList[index];
             // Reloads weapon data so the new level takes effect at once.
             weapon.InitData(WeaponDataTemp.GetWeaponData(weaponType));

@@ -105,7 +105,7 @@ public class MachineGun : WeaponBase
         // instantiated grenades and rockets.
         BulletBase bullet = GameManager.Instance.bulletPrefab.Spawn();
         bullet.transform.parent = CharacterManager.Instance.transform;
-        bullet.transform.position = new Vector3(Turret.position.x, (Turret.position).y, -0.1f);
+        bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, -0.1f);
         bullet.transform.localScale = new Vector3(1f, 1f, 1f);
         bullet.gameObject.SetActive(true);
         bullet.InitData(Attack, Speed, Range, Penetration, Diffusion, transform, mPosTarget);

@@ -60,7 +60,6 @@ public class MenuScreen : MonoBehaviour
         LbSessionMoneyTitle.text = LocalizationManager.Instance.TextInGame.money;
         LbCustomize.text = LocalizationManager.Instance.TextInGame.customize_weapon_uc;
         LbBestRecord.text = LocalizationManager.Instance.TextInGame.my_best_record_uc;
-        lbRankingTitle.text = LocalizationManager.Instance.TextInGame.ranking;
         LblTutorial_title.text = LocalizationManager.Instance.TextInGame.btnTutorial_title;
         lblLoginFbInfo.text = LocalizationManager.Instance.TextInGame.loginFbInfo;
     }
@@ -91,7 +90,7 @@ public class MenuScreen : MonoBehaviour
         // The menu is hidden and the time scale restored before the game objects start. IsPlay is
         // set only after the player's weapons are initialised.
         HUDManager.Instance.ChangeTimeScale(1);
-        (GameManager.Instance as GameManager).gameObject.SetActive(true);
+        GameManager.Instance.gameObject.SetActive(true);
         CharacterManager.Instance.player.InitListWeapon();
         PlaylistController.Instances[0].RestartPlaylist();
         PlaylistController.Instances[1].TriggerPlaylistClip("BGM");

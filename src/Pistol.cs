@@ -80,7 +80,7 @@ public class Pistol : WeaponBase
         CartoucheAction();
         BulletBase bullet = GameManager.Instance.bulletPrefab.Spawn();
         bullet.transform.parent = CharacterManager.Instance.transform;
-        bullet.transform.position = new Vector3(Turret.position.x, (Turret.position).y, -0.1f);
+        bullet.transform.position = new Vector3(Turret.position.x, Turret.position.y, -0.1f);
         bullet.transform.localScale = new Vector3(1f, 1f, 1f);
         bullet.gameObject.SetActive(true);
         // Target is the raw touch point with no spread, unlike the machine gun.
