@@ -1,4 +1,3 @@
-using System;
 using System.Collections;
 using Holoville.HOTween;
 using UnityEngine;
