@@ -77,10 +77,10 @@ public abstract class InRunTest : GameTest
 
 public class CombatTests : InRunTest
 {
-	// From where it starts: while the player runs, GameManager hands CharacterManager the
-	// metres run, and every 4 to 10 m an enemy spawns right of the camera, of a type whose distance
-	// is reached (AppearanceEnemy) and at level 1 + metres/100; passed by 75 units it is removed.
-	// The tower's gunner comes with its tower, at the stage's level.
+	// While the player runs, GameManager hands CharacterManager the metres run, and every 4 to 10 m an
+	// enemy spawns right of the camera, of a type whose distance is reached (AppearanceEnemy) and at
+	// level 1 + metres/100; passed by 75 units it is removed. The tower's gunner comes with its tower,
+	// at the stage's level.
 	[Fact]
 	public void EnemiesSpawnByTheDistanceRun()
 	{

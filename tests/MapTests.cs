@@ -41,10 +41,9 @@ public class MapTests : InRunTest
 		return coins.Length > 0 ? coins[0] : null;
 	}
 
-	// From where it starts: while the player runs, CharacterManager drops a map object from
-	// 12 m on, every 12 to 25 m, ahead of him (fences, barrels, prisons and towers on the ground
-	// right of the view, HP and level-up items from above), and removes what lies 100 units
-	// behind the camera.
+	// While the player runs, CharacterManager drops a map object from 12 m on, every 12 to 25 m, ahead
+	// of him (fences, barrels, prisons and towers on the ground right of the view, HP and level-up
+	// items from above), and removes what lies 100 units behind the camera.
 	[Fact]
 	public void MapObjectsComeAheadAndGoWhenPassed()
 	{

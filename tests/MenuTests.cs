@@ -1,4 +1,4 @@
-// The menu of GameScene (jobs 4 to 6 and 8): records, ranking, settings and tutorial.
+// The menu of GameScene: records, ranking, settings and tutorial.
 using System.Linq;
 using DarkTonic.MasterAudio;
 using UnityEngine;

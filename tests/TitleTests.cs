@@ -1,4 +1,4 @@
-// The title screen (jobs 1 to 3) and the rules it rests on: the Escape routing by screen type and
+// The title screen and the rules it rests on: the Escape routing by screen type and
 // Util.HexToColor.
 using System;
 using System.IO;
